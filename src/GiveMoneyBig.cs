@@ -1,0 +1,44 @@
+using System;
+using ML_CrowdControl.Effects;
+using ML_CrowdControl.Effects.Data;
+using MelonLoader;
+using WarpWorld.CrowdControl;
+using ML_CrowdControl;
+using RCG.UI;
+using RCG.Rollback;
+using RCG.UI.Screens;
+using UnityEngine;
+using TMPro;
+using RCG;
+using Globals;
+using HarmonyLib;
+using Tools;
+using Tools.BinaryRollback;
+using CC;
+using System.Reflection;
+
+namespace TestEffectPack
+{
+    [MLCC_EffectData(ID = 13u, Name = "Give $50")]
+    internal class GiveMoneyBig : MLCC_Effect
+    {
+        /// <summary>
+        /// Retry while the game isn't ready or Base.givemoneybig is still set. This flag is
+        /// separate from the $5 one, so both can be pending at once.
+        /// </summary>
+        public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
+        {
+            if (!Base.isReady()) return EffectResult.Retry;
+            if (Base.givemoneybig) return EffectResult.Retry;
+            try
+            {
+                // The iteration value is read but not used; only the flag drives the effect.
+                FieldInfo field = typeof(RCGRollback).GetField("m_iterator", BindingFlags.Static | BindingFlags.NonPublic);
+                SimulationIteration iter = (SimulationIteration)field.GetValue(null);
+                Base.givemoneybig = true;
+            }
+            catch (Exception exc) { MelonLogger.LogError(exc.ToString()); }
+            return EffectResult.Success;
+        }
+    }
+}

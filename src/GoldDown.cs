@@ -1,0 +1,53 @@
+using System;
+using ML_CrowdControl.Effects;
+using ML_CrowdControl.Effects.Data;
+using ML_CrowdControl;
+
+namespace TestEffectPack
+{
+    /// <summary>
+    /// Viewer effect that takes up to 250 gold.
+    /// </summary>
+    [MLCC_EffectData (
+        ID = "takegold250",
+        Name = "Take 250 gold from Player",
+        Categories = new string[] { "Gold"},
+        Description = "Steal 250 gold from the player!",
+        Morality = ML_CrowdControl.Effects.Data.Morality.Bad,
+        Price = 25
+    )]
+    class GoldDown : MLCC_Effect
+    {
+        public override WarpWorld.CrowdControl.EffectResult OnTriggerEffect(WarpWorld.CrowdControl.CCEffectInstance effectInstance)
+        {
+            if (!Base.isReady()) return WarpWorld.CrowdControl.EffectResult.Retry;
+
+            PlayerController playerController = PlayerManager.GetPlayerController();
+
+            int goldTake = 250;
+
+            // Read at trigger time. It decides whether the effect runs and how much it takes, and
+            // it is later sent as the old value in GoldChanged.
+            int oldGoldAmount = SaveManager.PlayerSaveData.GoldCollected;
+
+            // With no gold at all, Retry so the request waits until the player has some.
+            if (oldGoldAmount == 0) return WarpWorld.CrowdControl.EffectResult.Retry;
+
+            // Never takes more than the player holds. For example, 180 gold means 180 is taken and
+            // 0 is left.
+            if (oldGoldAmount < 250) goldTake = oldGoldAmount;
+            EffectProcessing.ActionQueue.Enqueue(new Action(delegate ()
+            {
+                
+                // Subtracts from the value current when the action runs, not from oldGoldAmount.
+                SaveManager.PlayerSaveData.GoldCollected = SaveManager.PlayerSaveData.GoldCollected - goldTake;
+                // GoldChanged is broadcast so listeners learn of a change made by writing the save
+                // data directly.
+                Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.GoldChanged, PlayerManager.GetPlayerController(), new GoldChangedEventArgs(oldGoldAmount, SaveManager.PlayerSaveData.GoldCollected));
+                TextPopupManager.DisplayTextDefaultPos(TextPopupType.COINS, "-250 Gold", PlayerManager.GetPlayerController(), false, true);
+
+            }));
+            return WarpWorld.CrowdControl.EffectResult.Success;
+        }
+    }
+}

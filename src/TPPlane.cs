@@ -1,0 +1,43 @@
+using ML_CrowdControl;
+using ML_CrowdControl.Effects;
+using ML_CrowdControl.Effects.Data;
+using ML_CrowdControl.Effects.Enums;
+using ML_CrowdControl.Networking;
+using MelonLoader;
+using System;
+using System.Timers;
+using WarpWorld.CrowdControl;
+
+namespace TestEffectPack
+{
+    [MLCC_EffectData(ID = "tpplane", Name = "Teleport to the crashed plane", Price = 50, Morality = Morality.Good, Description = "Teleport the player to the crashed plane", Categories = new[] { "Teleport" })]
+    class TPPlane : MLCC_Effect
+    {
+        public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
+        {
+            // Retry while not ready so the paid teleport is offered again rather than lost.
+            if (!isReady())
+            {
+                return EffectResult.Retry;
+            }
+
+            try
+            {
+                // The teleport runs later from the action queue, so this try only covers queuing;
+                // errors inside the action are not turned into Retry.
+                CrowdControl.ActionQueue.Enqueue(() =>
+                {
+                    // Uses a named goto target instead of coordinates.
+                    debugConsole.HandleConsoleInput("goto hull");
+                    hudGui.ShowTodoListMessage(effectInstance.user.name + " teleported you to the plane crash!");
+                });
+            }
+            catch (Exception)
+            {
+                return EffectResult.Retry;
+            }
+
+            return EffectResult.Success;
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using ML_CrowdControl;
+using ML_CrowdControl.Effects;
+using ML_CrowdControl.Effects.Data;
+using ML_CrowdControl.Effects.Enums;
+using ML_CrowdControl.Networking;
+using MelonLoader;
+using System;
+using System.Timers;
+using WarpWorld.CrowdControl;
+
+namespace TestEffectPack
+{
+    /// <summary>
+    /// Effect ID must stay unique across the pack; price, morality and categories come from this
+    /// attribute.
+    /// </summary>
+    [MLCC_EffectData(ID = "takeupgradedspear", Name = "Take Upgraded Spear", Price = 50, Morality = Morality.Neutral, Description = "Take an upgraded spear from the player", Categories = new[] { "Weapons", "Take Weapon" })]
+    class TakeUpgradedSpear : MLCC_Effect
+    {
+        public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
+        {
+            // Retry instead of failing, so the request is offered again once the game can accept
+            // effects.
+            if (!isReady())
+            {
+                return EffectResult.Retry;
+            }
+
+            try
+            {
+                var possessedItems = playerInventory._possessedItems;
+
+                bool hasSpear = false;
+
+                // This pass only checks that the item is present; nothing is changed on this
+                // thread.
+                for (int x = 0; x < possessedItems.Count; x++)
+                {
+                    if (possessedItems[x]._itemId == 177)
+                    {
+                        hasSpear = true;
+
+                        break;
+                    }
+                }
+
+                // With no matching item the request is retried rather than reported as done.
+                if (!hasSpear)
+                {
+                    return EffectResult.Retry;
+                }
+
+                CrowdControl.ActionQueue.Enqueue(() =>
+                {
+                    // The queued action runs later, so the list is searched again; if the item is
+                    // gone by then, nothing happens.
+                    var currentItems = playerInventory._possessedItems;
+
+                    for (int x = 0; x < currentItems.Count; x++)
+                    {
+                        if (currentItems[x]._itemId == 177)
+                        {
+                            debugConsole.HandleConsoleInput("removeitem 177");
+                            // Only the first match is removed, so one unit is taken per trigger.
+                            currentItems.RemoveAt(x);
+
+                            // The cache is keyed by item id, so it is cleared too, keeping it in
+                            // step with the list.
+                            var _possessedItemCache = (System.Collections.Generic.Dictionary<int, TheForest.Items.Inventory.InventoryItem>)getProperty(playerInventory, "_possessedItemCache");
+                            _possessedItemCache.Remove(177);
+                            setProperty(playerInventory, "_possessedItemCache", _possessedItemCache);
+
+                            hudGui.ShowTodoListMessage(effectInstance.user.name + " took an upgraded spear from you!");
+
+                            break;
+                        }
+                    }
+                });
+            }
+            catch (Exception)
+            {
+                return EffectResult.Retry;
+            }
+
+            // Success is reported once the action is queued, before the removal runs.
+            return EffectResult.Success;
+        }
+    }
+}
