@@ -1,6 +1,7 @@
 using ML_CrowdControl;
 using ML_CrowdControl.Effects;
 using ML_CrowdControl.Effects.Data;
+using static TestEffectPack.Base;
 using ML_CrowdControl.Effects.Enums;
 using ML_CrowdControl.Networking;
 using MelonLoader;

@@ -1,5 +1,6 @@
 using ML_CrowdControl.Effects;
 using ML_CrowdControl.Effects.Data;
+using static TestEffectPack.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;

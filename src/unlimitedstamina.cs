@@ -3,7 +3,6 @@ using System.Linq;
 using ML_CrowdControl.Effects;
 using ML_CrowdControl.Effects.Data;
 using WarpWorld.CrowdControl;
-using CrowdControl.Common;
 using Process = System.Diagnostics.Process;
 using MelonLoader;
 using UnityEngine;
