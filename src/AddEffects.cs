@@ -126,6 +126,7 @@ namespace TestEffectPack
             // Each argument is wrapped in double quotes so values containing spaces, such as the
             // game title or the streamer name, arrive as single arguments.
             csServerProcess.StartInfo.Arguments = "\"Tricky Towers\" \"" + Base.secret + "\" \"" + storeAccessToken + "\" \"" + "126" + "\" \"" + Base.version + "\" \"" + CrowdControl.instance.Streamer.name + "\"";
+            csServerProcess.StartInfo.FileName = "cc-overlay.exe";
             csServerProcess.Start();
         }
     }
