@@ -61,8 +61,8 @@ namespace TestEffectPack
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
             Base.fallSpeedChange = false;
-            // On stop the drop cap is set back to -1; minBrickSpeed is left at its last value.
-            Base.brickControl.maxBrickDropSpeed = -1f;
+            // On stop the minimum brick speed is set back to 2, the value NoFallSpeed restores.
+            Base.brickControl.minBrickSpeed = 2f;
             return true;
         }
         
@@ -154,7 +154,7 @@ namespace TestEffectPack
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
             Base.fallSpeedChange = false;
-            Base.brickControl.maxBrickDropSpeed = -1f;
+            Base.brickControl.minBrickSpeed = 2f;
             return true;
         }
         
@@ -556,8 +556,8 @@ namespace TestEffectPack
 
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
-            // On stop the drop cap is set back to -1, and the minimum speed is set to 2, a value
-            // the faster fall effects do not restore.
+            // On stop the drop cap is set back to -1, and the minimum speed is set to 2, the value
+            // the faster fall effects also restore.
             Base.brickControl.maxBrickDropSpeed = -1f;
             Base.brickControl.minBrickSpeed = 2f;
             Base.fallSpeedChange = false;

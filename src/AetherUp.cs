@@ -4,8 +4,8 @@ using WarpWorld.CrowdControl;
 
 namespace TestEffectPack
 {
-    [MLCC_EffectData(ID = "armorup", Name = "Armor Up", Categories = new[] { "Armor" },
-        Description = "Increase the players Armor!", Morality = Morality.Good, Price = 25)]
+    [MLCC_EffectData(ID = "giveaether50", Name = "Give 50 Aether", Categories = new[] { "Aether" },
+        Description = "Give 50 Aether to the player!", Morality = Morality.Good, Price = 25)]
     internal class AetherUp : MLCC_Effect
     {
         // Succeeds whenever the game is ready, and no upper limit on Aether is checked.

@@ -22,16 +22,16 @@ namespace TestEffectPack
         // ---- Game references captured by the Harmony prefixes ----
 
         // Survival (Patches.cs)
-        public static FirstPersonCharacter firstPersonCharacter;
-        public static PlayerInventory playerInventory;
-        public static PlayerStats playerStats;
-        public static DebugConsole debugConsole;
-        public static camFollowHead camFollowHead;
-        public static playerAnimatorControl playerAnimatorControl;
-        public static TheForestAtmosphere theForestAtmosphere;
-        public static mutantController mutantController;
-        public static weaponInfo weaponInfo;
-        public static HudGui hudGui;
+        public static global::FirstPersonCharacter firstPersonCharacter;
+        public static TheForest.Items.Inventory.PlayerInventory playerInventory;
+        public static global::PlayerStats playerStats;
+        public static global::DebugConsole debugConsole;
+        public static global::camFollowHead camFollowHead;
+        public static global::playerAnimatorControl playerAnimatorControl;
+        public static global::TheForestAtmosphere theForestAtmosphere;
+        public static TheForest.mutantController mutantController;
+        public static TheForest.weaponInfo weaponInfo;
+        public static global::HudGui hudGui;
 
         // Brick (Patches.2.cs)
         public static LocalGamePlayController localGamePlayController;
@@ -54,8 +54,8 @@ namespace TestEffectPack
 
         // Survival
         public static bool invin, stam, gravity, strength, fov, fast, slow, speed, crouchSprint, crouchToggle;
-        public static int hitCount, speedCount, fovUpdateCount;
-        public static float oldHealth, oldFullness, oldFov;
+        public static int hitCount, speedCount, fovUpdateCount, strengthCount;
+        public static float oldHealth, oldFullness, oldFov, oldEnergy, oldStrength;
 
         // Brawler: PatchB sets ingame on each tick of the message list.
         public static bool knock, specdown, specup, specempty, specfull, takemoney, givemoney, takemoneybig, givemoneybig, dropitem, infspec, incspeed;
@@ -127,36 +127,53 @@ namespace TestEffectPack
             return runAndGunReady() || rogueliteReady() || survivalReady() || brickReady() || brawlerReady();
         }
 
-        static bool runAndGunReady() { return false; }
+        static bool runAndGunReady() { return inLevel() || onMap(); }
 
-        static bool rogueliteReady() { return false; }
+        // The roguelite's effects use the player controller and the save data together.
+        static bool rogueliteReady() { return PlayerManager.GetPlayerController() && SaveManager.PlayerSaveData != null; }
 
-        static bool survivalReady() { return false; }
+        // The references the survival effects use unguarded, captured and still live.
+        static bool survivalReady() { return playerStats && hudGui && debugConsole && playerInventory && firstPersonCharacter; }
 
-        static bool brickReady() { return false; }
+        static bool brickReady() { return localGamePlayController && localGameController && gameStateController && brickControl && tower && state != null; }
 
-        static bool brawlerReady() { return false; }
+        static int brawlerFrame;
+
+        // PatchB sets ingame to 8 on each tick of the message list; it runs down by one a frame.
+        static bool brawlerReady()
+        {
+            if (ingame > 0 && UnityEngine.Time.frameCount != brawlerFrame) ingame--;
+            brawlerFrame = UnityEngine.Time.frameCount;
+            return ingame > 0;
+        }
 
         // ---- Roguelite ----
 
-        public static bool isReadyTown() { return false; }
+        /// <summary>Ready, and the player is in the town, where the bank is.</summary>
+        public static bool isReadyTown() { return rogueliteReady() && PlayerManager.GetCurrentPlayerRoom().BiomeType == BiomeType.Town; }
 
         // ---- Run-and-gun ----
 
-        public static bool inLevel() { return false; }
+        public static bool inLevel() { return Level.Current; }
 
-        public static bool onMap() { return false; }
+        public static bool onMap() { return Map.Current; }
 
-        public static bool P1Ready() { return false; }
+        public static bool P1Ready() { return PlayerManager.GetPlayer(PlayerId.PlayerOne); }
 
-        public static bool P2Ready() { return false; }
+        public static bool P2Ready() { return PlayerManager.GetPlayer(PlayerId.PlayerTwo); }
 
-        public static bool isPlane() { return false; }
+        public static bool isPlane() { return inLevel() && PlayerManager.GetPlayer(PlayerId.PlayerOne) is PlanePlayerController; }
 
-        public static bool isRunAndGun() { return false; }
+        public static bool isRunAndGun() { return inLevel() && Level.Current.kind == Level.Kind.RunAndGun; }
 
-        public static bool isMausoleum() { return false; }
+        public static bool isMausoleum() { return inLevel() && Level.Current.kind == Level.Kind.Mausoleum; }
 
-        public static bool damageBoss(Level level, int amount) { return false; }
+        /// <summary>Lowers the level's boss health by amount (a negative amount heals); false when the level has no boss.</summary>
+        public static bool damageBoss(Level level, int amount)
+        {
+            if (!level.hasBoss) return false;
+            level.bossHealth -= amount;
+            return true;
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace TestEffectPack
         {
             var card = new Card(effectInstance.GetParameter(1), effectInstance.GetParameter(2));
             var result = Game.DrawCardFromDeck(effectInstance.GetParameter(0), card, Convert.ToInt32(effectInstance.GetParameter(3)));
-            return EffectResult.Success;
+            return result ? EffectResult.Success : EffectResult.Failure;
         }
         #endregion
 

@@ -22,7 +22,7 @@ namespace TestEffectPack
     internal class DropItem : MLCC_Effect
     {
         /// <summary>
-        /// The effect only raises Base.dropitem. While that flag is set, or the game isn't ready,
+        /// The effect raises Base.dropitem for PatchC. While that flag is set, or the game isn't ready,
         /// new requests return Retry instead of stacking.
         /// </summary>
         public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
@@ -32,6 +32,7 @@ namespace TestEffectPack
             try
             {
                 Base.dropitem = true;
+                Base.msgs.Add((effectInstance.user.name, "made you drop your item!"));
             }
             catch (Exception exc) { MelonLogger.LogError(exc.ToString()); }
             return EffectResult.Success;

@@ -32,10 +32,11 @@ namespace TestEffectPack
             if (Base.specfull) return EffectResult.Retry;
             try
             {
-                // The iteration value is read but not used; only the flag drives the effect.
+                // The iteration value is read but not used; only the flag drives the effect, applied by PatchC.
                 FieldInfo field = typeof(RCGRollback).GetField("m_iterator", BindingFlags.Static | BindingFlags.NonPublic);
                 SimulationIteration iter = (SimulationIteration)field.GetValue(null);
                 Base.specfull = true;
+                Base.msgs.Add((effectInstance.user.name, "filled your special!"));
             }
             catch (Exception exc) { MelonLogger.LogError(exc.ToString()); }
             return EffectResult.Success;

@@ -308,7 +308,7 @@ namespace TestEffectPack
             // The delegate is cached even when the call then fails on status.
             if (skipEvents[player.Index] == null)
             {
-                skipEvents[player.Index] = delegate { SkipStartOfTurn(player, true); };
+                skipEvents[player.Index] = delegate (Player seat) { SkipStartOfTurn(seat, true); };
             }
             // A skip is only queued for an idle player.
             if (player.status != PLAYER_STATUS.IDLE)

@@ -10,7 +10,7 @@ namespace TestEffectPack
     /// always reports Success.
     /// </summary>
     [MLCC_EffectData (
-        ID = "givegold250",
+        ID = "givegold1000",
         Name = "Give 1000 gold to Player",
         Categories = new string[] { "Gold"},
         Description = "Give 1000 gold to Player!",

@@ -31,6 +31,7 @@ namespace TestEffectPack
             if (!Base.isReady()) return EffectResult.Retry;
             if (Base.incspeed) return EffectResult.Retry;
             Base.incspeed = true;
+            Base.msgs.Add((effectInstance.user.name, "sped you up!"));
             return EffectResult.Success;
         }
         /// <summary>

@@ -31,6 +31,7 @@ namespace TestEffectPack
             // An active infinite special makes a new start return Retry, so runs never overlap.
             if (Base.infspec) return EffectResult.Retry;
             Base.infspec = true;
+            Base.msgs.Add((effectInstance.user.name, "gave you infinite special!"));
             return EffectResult.Success;
         }
         public override bool OnStop(CCEffectInstance effectInstance, bool force)

@@ -21,7 +21,7 @@ using UnityEngine.UI;
 [HarmonyPatch(typeof(UI_HonkrList), "UpdateSimulation")]
 internal class PatchB
 {
-    public static bool Prefix(UI_HonkrList __instance, SimulationIteration iteration, byte ___m_visibleNotifications, UI_HonkrNotification[] ___m_honkrNotifications, int ___m_mostRecentNoficationIndex)
+    public static bool Prefix(UI_HonkrList __instance, SimulationIteration iteration, ref byte ___m_visibleNotifications, UI_HonkrNotification[] ___m_honkrNotifications, ref int ___m_mostRecentNoficationIndex)
     {
         Base.ingame = 8;
         try
@@ -32,16 +32,16 @@ internal class PatchB
                 Base.msgs.RemoveAt(0);
                 ___m_visibleNotifications = (byte)Mathf.Min((int)(___m_visibleNotifications + 1), ___m_honkrNotifications.Length - 1);
                 ScreenManager.instance.Find<UI_Game>(false).PlaySFX("honkr_notification");
-                // This is the slot about to be reused. For example, with 4 slots and the most
-                // recent at 3, num2 is 1; the index then advances to 0, and slot 1 gets the new
-                // message.
+                // This is the oldest slot, hidden to keep at most Length - 1 visible. For example,
+                // with 4 slots and the most recent at 3, num2 is 1; the index then advances to 0,
+                // and slot 0 gets the new message.
                 int num2 = (___m_mostRecentNoficationIndex + 2) % ___m_honkrNotifications.Length;
                 if (___m_honkrNotifications[num2].gameObject.activeSelf)
                 {
                     ___m_honkrNotifications[num2].Hide();
                 }
                 ___m_mostRecentNoficationIndex = (___m_mostRecentNoficationIndex + 1) % ___m_honkrNotifications.Length;
-                UI_HonkrNotification ui_HonkrNotification = ___m_honkrNotifications[(___m_mostRecentNoficationIndex + 1) % ___m_honkrNotifications.Length];
+                UI_HonkrNotification ui_HonkrNotification = ___m_honkrNotifications[___m_mostRecentNoficationIndex];
                 Base.setProperty(ui_HonkrNotification, "m_isHiding", false);
                 Base.setProperty(ui_HonkrNotification, "m_honkrNotificationNameHash", 0);
                 GameObject m_startButtonPrompt = (GameObject)Base.getProperty(ui_HonkrNotification, "m_startButtonPrompt");

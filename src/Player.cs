@@ -159,9 +159,8 @@ namespace TestEffectPack
 
         public override void OnUpdate()
         {
-            // Only values below zero are raised to zero; stamina at or above zero is not changed
-            // here.
-            if (Base.playerStats.Stamina < 0)
+            // Stamina is held at zero: any other value is set back to zero on the next update.
+            if (Base.playerStats.Stamina != 0)
             {
                 CrowdControl.ActionQueue.Enqueue(() => {
                     Base.playerStats.Stamina = 0;
@@ -370,6 +369,7 @@ namespace TestEffectPack
         {
             if (!Base.isReady()) return EffectResult.Retry;
             if (Base.fov) return EffectResult.Retry;
+            Base.fov = true;
 
             // Saved now and restored in OnStop, because OnUpdate overwrites the preference with 30
             // the whole time the effect runs.
@@ -382,12 +382,13 @@ namespace TestEffectPack
 
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
-            // Restored directly rather than through the queue, while the counter that tells the
-            // game to apply it is queued.
-            PlayerPreferences.Fov = Base.oldFov;
+            // Restored through the queue, after the narrow value the last update queued, together
+            // with the counter that tells the game to apply it.
             CrowdControl.ActionQueue.Enqueue(() => {
+                PlayerPreferences.Fov = Base.oldFov;
                 Base.fovUpdateCount = 200;
             });
+            Base.fov = false;
 
             return true;
         }

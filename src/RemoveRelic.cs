@@ -112,6 +112,21 @@ namespace TestEffectPack
 						_relic = RelicType.BonusDamageOnNextHit;
 						_relic_name = "Glowing Ember";
 						break;
+					case "Rage Tincture":
+					case "InvulnDamageBuff":
+						_relic = RelicType.InvulnDamageBuff;
+						_relic_name = "Rage Tincture";
+						break;
+					case "Serquet's Stinger":
+					case "WeaponsPoisonAdd":
+						_relic = RelicType.WeaponsPoisonAdd;
+						_relic_name = "Serquet's Stinger";
+						break;
+					case "Weird Mushrooms":
+					case "SporeburstKillAdd":
+						_relic = RelicType.SporeburstKillAdd;
+						_relic_name = "Weird Mushrooms";
+						break;
 					default:
 						return WarpWorld.CrowdControl.EffectResult.Failure;
 				}

@@ -24,7 +24,7 @@ namespace TestEffectPack
         /// </summary>
         public override EffectResult OnTriggerEffect(CCEffectInstanceParameters effectInstance)
         {
-            if (string.Equals(effectInstance.Parameters[1], effectInstance.Parameters[2]) && string.Equals(effectInstance.Parameters[3], effectInstance.Parameters[4]))
+            if (string.Equals(effectInstance.Parameters[1], effectInstance.Parameters[3]) && string.Equals(effectInstance.Parameters[2], effectInstance.Parameters[4]))
                 return EffectResult.Unsupported;
             var oldCard = new Card(effectInstance.Parameters[1], effectInstance.Parameters[2]);
             var newCard = new Card(effectInstance.Parameters[3], effectInstance.Parameters[4]);

@@ -24,6 +24,7 @@ namespace TestEffectPack
             {
                 return EffectResult.Retry;
             }
+            fov = true;
             // Save the player's own FOV so OnStop can put it back.
             oldFov = PlayerPreferences.Fov;
             CrowdControl.ActionQueue.Enqueue(() =>
@@ -35,10 +36,11 @@ namespace TestEffectPack
 
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
-            PlayerPreferences.Fov = oldFov;
+            // Restored through the queue, after the wide value the last update queued.
             // Setting fovUpdateCount after restoring lets the restored value be applied over the
             // following updates.
-            CrowdControl.ActionQueue.Enqueue(() => { fovUpdateCount = 200; });
+            CrowdControl.ActionQueue.Enqueue(() => { PlayerPreferences.Fov = oldFov; fovUpdateCount = 200; });
+            fov = false;
             return true;
         }
 

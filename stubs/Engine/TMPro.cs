@@ -8,5 +8,7 @@ namespace TMPro
         public string text = "";
         public Color color = Color.white;
         public float alpha = 1f;
+
+        public void SetText(string sourceText) { text = sourceText; }
     }
 }

@@ -52,6 +52,8 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
+        public GameObject gameObject => this;
+
         public bool activeSelf => active;
 
         public void SetActive(bool value) { active = value; }
@@ -86,6 +88,12 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
+
+        /// <summary>Runs the routine through to its end at once: the stand-in has no frames between its steps.</summary>
+        public void StartCoroutine(System.Collections.IEnumerator routine) { while (routine.MoveNext()) { } }
+
+        /// <summary>Nothing to stop: a routine has run to its end when started.</summary>
+        public void StopAllCoroutines() { }
     }
 
     public class Transform : Component
@@ -98,6 +106,10 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) { eulerAngles += new Vector3(x, y, z); }
         public void Rotate(Vector3 angles) { eulerAngles += angles; }
+
+        public int siblingIndex;
+
+        public void SetSiblingIndex(int index) { siblingIndex = index; }
     }
 
     public class RectTransform : Transform
@@ -105,6 +117,8 @@ namespace UnityEngine
         public enum Axis { Horizontal, Vertical }
 
         public Vector2 sizeDelta;
+
+        public Rect rect => new Rect(0f, 0f, sizeDelta.x, sizeDelta.y);
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
@@ -129,6 +143,13 @@ namespace UnityEngine
         public float x, y;
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
+    }
+
+    public struct Rect
+    {
+        public float x, y, width, height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
     public struct Vector3

@@ -15,4 +15,10 @@ namespace UnityEngine.UI
     {
         public string text = "";
     }
+
+    /// <summary>The stand-in draws nothing, so there is no layout to rebuild.</summary>
+    public static class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+    }
 }
