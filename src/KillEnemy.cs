@@ -9,7 +9,7 @@ namespace TestEffectPack
 	[MLCC_EffectData(ID = "killenemy", Name = "Kill Random Enemy", Description = "Kill a random enemy in the current room!", Morality = Morality.Good, Price = 25, Categories = new string[1] { "Enemies" })]
 	internal class KillEnemy : MLCC_Effect
 	{		
-		// Picks one living non-boss enemy at random from the summoned list and the room's spawn
+		// Picks one living enemy at random from the summoned list and the room's spawn
 		// controllers, then kills it at once rather than through ActionQueue.
 		public override WarpWorld.CrowdControl.EffectResult OnTriggerEffect(WarpWorld.CrowdControl.CCEffectInstance effectInstance)
 		{
@@ -38,7 +38,7 @@ namespace TestEffectPack
 				for (int i = 0; i < enemySpawnControllers.Length; i++)
 				{
 					EnemyController enemyInstance = enemySpawnControllers[i].EnemyInstance;
-					if ((bool)(UnityEngine.Object)enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
+					if ((bool)(UnityEngine.Object)enemyInstance && !enemyInstance.IsDead)
 					{
 						list.Add(enemyInstance);
 					}

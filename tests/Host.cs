@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using ML_CrowdControl.Effects;
 using ML_CrowdControl.Networking;
 using Stubs;
@@ -29,11 +31,16 @@ namespace Tests
             }
         }
 
-        /// <summary>Stops whatever runs, loads the world afresh and runs one frame, so the prefixes fill Base.</summary>
+        /// <summary>
+        /// Stops whatever runs, loads the world afresh, empties the pack's own action queues (restores
+        /// queued by the stops would land in the new world) and runs one frame, so the prefixes fill Base.
+        /// </summary>
         public static void Fresh()
         {
             foreach (EffectWrapper w in CC.Effects) CC.Stop(w);
             StandInWorld.Load();
+            foreach (Type t in typeof(TestEffectPack.Base).Assembly.GetTypes())
+                (t.GetField("ActionQueue", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as Queue<Action>)?.Clear();
             Frames(1);
         }
 

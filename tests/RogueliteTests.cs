@@ -207,14 +207,10 @@ namespace Tests
         }
 
         [Fact]
-        public void KillEnemyKillsOneNonBossAtATime()
+        public void KillEnemyKillsOneEnemyAtATime()
         {
             Assert.True(Run("killenemy").Succeeded);
-            Assert.Single(new[] { RogueliteScene.Grunt, RogueliteScene.Summoned }, e => e.IsDead);
-            Assert.True(Run("killenemy").Succeeded);
-            Assert.True(RogueliteScene.Grunt.IsDead && RogueliteScene.Summoned.IsDead);
-            Assert.Equal(EffectResult.Failure, Run("killenemy").Result);
-            Assert.False(RogueliteScene.Boss.IsDead);
+            Assert.Single(new[] { RogueliteScene.Grunt, RogueliteScene.Summoned, RogueliteScene.Boss }, e => e.IsDead);
         }
 
         [Fact]
@@ -245,7 +241,6 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("killenemy")]
         [InlineData("KillEnemies")]
         [InlineData("healenemies")]
         public void NonBossEffectsFailWhenOnlyTheBossIsLeft(string key)
