@@ -171,11 +171,16 @@ namespace WarpWorld.CrowdControl
                     w.State = TimedState.Running;
                     timed.OnResume();
                 }
+                // Its time ran out on the last frame it ran: it stops before another update.
+                if (w.Elapsed >= w.Duration)
+                {
+                    Finish(w, false);
+                    return;
+                }
                 timed.OnUpdate();
             }
             catch (Exception ex) { LogError(w.ClassName + ": " + ex); }
             w.Elapsed += deltaTime;
-            if (w.Elapsed >= w.Duration) Finish(w, false);
         }
 
         void Finish(EffectWrapper w, bool force)
