@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): a text component that holds its text and colour.
+// Stand-in for TextMesh Pro (TMPro): a text component that holds its text and opacity.
 using UnityEngine;
 
 namespace TMPro
@@ -6,7 +6,6 @@ namespace TMPro
     public class TextMeshProUGUI : MonoBehaviour
     {
         public string text = "";
-        public Color color = Color.white;
         public float alpha = 1f;
 
         public void SetText(string sourceText) { text = sourceText; }

@@ -101,11 +101,8 @@ namespace UnityEngine
         public Vector3 position;
         public Vector3 localPosition;
         public Vector3 eulerAngles;
-        public Vector3 localEulerAngles;
-        public Vector3 localScale = Vector3.one;
 
         public void Rotate(float x, float y, float z) { eulerAngles += new Vector3(x, y, z); }
-        public void Rotate(Vector3 angles) { eulerAngles += angles; }
 
         public int siblingIndex;
 
@@ -129,13 +126,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public static Camera main;
-    }
-
-    public class Light : Behaviour
-    {
-        public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public struct Vector2
@@ -158,9 +148,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
-        public static Vector3 one => new Vector3(1, 1, 1);
-
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
@@ -171,13 +158,6 @@ namespace UnityEngine
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-
-        public static Quaternion identity => new Quaternion { w = 1f };
-    }
-
     public struct Color
     {
         public float r, g, b, a;
@@ -186,7 +166,6 @@ namespace UnityEngine
 
         public static Color white => new Color(1f, 1f, 1f);
         public static Color yellow => new Color(1f, 0.92f, 0.016f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
@@ -202,9 +181,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rnd = new System.Random(1);
-
-        public static void InitState(int seed) { rnd = new System.Random(seed); }
+        static readonly System.Random rnd = new System.Random(1);
 
         /// <summary>A float from min to max, both included; an int from min to max, max excluded.</summary>
         public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
@@ -225,7 +202,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") { return strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { strings[key] = value; }
-        public static void DeleteAll() { strings.Clear(); }
     }
 
     /// <summary>
