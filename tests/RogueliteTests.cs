@@ -15,8 +15,6 @@ namespace Tests
     {
         public RogueliteTests()
         {
-            // The pack's own queue outlives a world: actions an earlier test left must not land in this one.
-            ((Queue<Action>)typeof(Base).Assembly.GetType("EffectProcessing").GetField("ActionQueue").GetValue(null)).Clear();
             Host.Fresh();
             Base.fast = Base.slow = Base.invin = false;
         }
