@@ -67,6 +67,7 @@ namespace Tests
             Host.Frames(1);
             Assert.Equal(Player.specialMax, Player.special);
             Host.CC.Stop(Host.Effect("InfSpecial"));
+            Host.Frames(1);
             Assert.False(Base.infspec);
             Player.special = 0f;
             Host.Frames(1);
@@ -107,6 +108,7 @@ namespace Tests
             Host.Frames(1);
             Assert.True(Step() > normal * 1.4f);
             Host.CC.Stop(Host.Effect("IncSpeed"));
+            Host.Frames(1);
             Assert.False(Base.incspeed);
             Host.Frames(1);
             Assert.Equal(normal, Step(), 4);

@@ -86,6 +86,7 @@ namespace Tests
             Assert.Equal(speed, Speed(), 3);
             Assert.Equal(speed, Speed(), 3);
             Host.CC.Stop(Host.Effect(key));
+            Host.Frames(1);
             Assert.Equal(3f, Speed(), 3);
         }
 
@@ -112,6 +113,7 @@ namespace Tests
             Assert.Equal(scale, Scale(Current));
             Assert.Equal(scale, Scale(NextBrick()));
             Host.CC.Stop(Host.Effect(key));
+            Host.Frames(1);
             Assert.Equal(1f, Scale(NextBrick()));
         }
 
@@ -158,6 +160,7 @@ namespace Tests
             Assert.IsType<PetrifyBrickModifier>(Current.modifier);
             Assert.IsType<PetrifyBrickModifier>(NextBrick().modifier);
             Host.CC.Stop(Host.Effect("petrifiedbricks"));
+            Host.Frames(1);
             Assert.Null(NextBrick().modifier);
         }
 

@@ -38,6 +38,7 @@ namespace Tests
         public static void Fresh()
         {
             foreach (EffectWrapper w in CC.Effects) CC.Stop(w);
+            Frames(1);
             StandInWorld.Load();
             foreach (Type t in typeof(TestEffectPack.Base).Assembly.GetTypes())
                 (t.GetField("ActionQueue", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as Queue<Action>)?.Clear();

@@ -109,10 +109,11 @@ namespace Tests
             RunAndGunScene.LoadLevel();
             Host.Frames(1);
             Assert.Equal(TimedState.Running, effect.State);
-            Host.Frames(29 * 60 - 10);
+            Host.Frames(30 * 60 - 62);
             Assert.Equal(TimedState.Running, effect.State);
-            Host.Frames(20);
+            Host.Frames(1);
             Assert.Equal(TimedState.Idle, effect.State);
+            Assert.EndsWith("HighJump (HighJump) stopped after 30 s", MelonLogger.Lines.Last());
             Assert.False(Base.highjump);
         }
 
@@ -122,9 +123,23 @@ namespace Tests
             Host.Fresh();
             Assert.True(Host.Run("TestEffectB").Succeeded);
             Assert.True(Host.CC.Stop(Host.Effect("TestEffectB")));
+            Assert.Equal(TimedState.Running, Host.Effect("TestEffectB").State);
+            StandInWorld.Frame();
             Assert.Equal(TimedState.Idle, Host.Effect("TestEffectB").State);
             Assert.EndsWith("stopped early after 0.02 s", MelonLogger.Lines.Last(l => l.Contains("TestEffectB (2) stopped")));
             Assert.False(Host.CC.Stop(Host.Effect("TestEffectB")));
+        }
+
+        [Fact]
+        public void AStopActsAfterTheGamesFrameSoAQueuedStartIsUndone()
+        {
+            Host.Fresh();
+            Assert.True(Host.Run("Invulnerable").Succeeded);
+            Assert.True(Host.CC.Stop(Host.Effect("Invulnerable")));
+            Host.Frames(2);
+            Assert.Equal(TimedState.Idle, Host.Effect("Invulnerable").State);
+            Assert.False(PlayerStatsManager.DebugInvincible);
+            Assert.False(Base.invul);
         }
 
         [Fact]

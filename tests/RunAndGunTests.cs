@@ -32,10 +32,11 @@ namespace Tests
             Assert.True(Host.Run(key).GaveUp);
         }
 
+        /// <summary>Stops the effect in the next frame's update, and runs the frame in which its queued restore lands.</summary>
         static void Stop(string key)
         {
             Assert.True(Host.CC.Stop(Host.Effect(key)));
-            Host.Frames(1);
+            Host.Frames(2);
         }
 
         // ---- 1. Movement values ----

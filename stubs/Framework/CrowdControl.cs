@@ -28,6 +28,7 @@ namespace WarpWorld.CrowdControl
         public CCUser Streamer;
         public readonly List<EffectWrapper> Effects;
         readonly List<EffectRequest> pending = new List<EffectRequest>();
+        readonly List<EffectWrapper> stopping = new List<EffectWrapper>();
 
         /// <summary>Loads the pack: one instance of each effect class, then OnLoad on each.</summary>
         public CrowdControl(Assembly pack)
@@ -81,17 +82,20 @@ namespace WarpWorld.CrowdControl
             Send(effect, "test", effect.Parameters.Select(p => p.Options != null ? p.Options[0] : p.Min.ToString()).ToArray());
         }
 
-        /// <summary>Stops a running timed effect early; false when it is not running.</summary>
+        /// <summary>Stops a running timed effect early on the next update; false when it is not running.</summary>
         public bool Stop(EffectWrapper effect)
         {
             if (effect.State == TimedState.Idle) return false;
-            Finish(effect, true);
+            if (!stopping.Contains(effect)) stopping.Add(effect);
             return true;
         }
 
-        /// <summary>One frame of the framework: pending requests, then timed effects, then the queued actions.</summary>
+        /// <summary>One frame of the framework: stops and pending requests, then timed effects, then the queued actions.</summary>
         public void Update(float deltaTime)
         {
+            foreach (EffectWrapper w in stopping.Where(w => w.State != TimedState.Idle).ToArray())
+                Finish(w, true);
+            stopping.Clear();
             foreach (EffectRequest request in pending.ToArray())
                 Try(request);
 
@@ -171,8 +175,8 @@ namespace WarpWorld.CrowdControl
                     w.State = TimedState.Running;
                     timed.OnResume();
                 }
-                // Its time ran out on the last frame it ran: it stops before another update.
-                if (w.Elapsed >= w.Duration)
+                // Its time ran out on the last frame it ran (half a frame's margin for the float sum): it stops before another update.
+                if (w.Elapsed + deltaTime / 2 >= w.Duration)
                 {
                     Finish(w, false);
                     return;
