@@ -190,6 +190,25 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTurnPassesEveryTwoSecondsInTheTurnDirectionAndASkippedSeatLosesItsTurn()
+        {
+            Host.Fresh();
+            var top = Game.Player("Top");
+            Assert.True(Host.Run("SkipPlayer", "Top").Succeeded);
+            Host.Frames(120);
+            Assert.Same(top, UNO.TurnManager.Instance.current);
+            Assert.Equal(UNO.PLAYER_STATUS.END, top.status);
+            Assert.Equal(new[] { (UNO.Player.Operaton.Skip, 0) }, UNO.GameRuleController.Instance.operations);
+            Host.Frames(120);
+            Assert.Equal((UNO.PLAYER_STATUS.IDLE, UNO.PLAYER_STATUS.PLAYING), (top.status, Game.Player("Right").status));
+            Assert.True(Host.Run("Reverse").Succeeded);
+            Host.Frames(120);
+            Assert.Same(top, UNO.TurnManager.Instance.current);
+            Assert.Equal((UNO.PLAYER_STATUS.PLAYING, UNO.PLAYER_STATUS.IDLE), (top.status, Game.Player("Right").status));
+            Assert.Single(UNO.GameRuleController.Instance.operations);
+        }
+
+        [Fact]
         public void SwapHandExchangesTwoSeatsHandsButNotASeatWithItself()
         {
             Host.Fresh();

@@ -143,6 +143,30 @@ namespace Tests
         }
 
         [Fact]
+        public void TheExampleWalksTheRoguelitePlayerIntoTheTownWhereTheBankEffectsAnswer()
+        {
+            TextReader stdin = Console.In;
+            TextWriter stdout = Console.Out;
+            var output = new StringWriter();
+            Console.SetIn(new StringReader("room Castle\nroom Town\ngivebankgold100\n"));
+            Console.SetOut(output);
+            try
+            {
+                Assert.Equal(0, Example.Program.Main(new[] { "--user", "Ann" }));
+            }
+            finally
+            {
+                Console.SetIn(stdin);
+                Console.SetOut(stdout);
+                CrowdControl.instance = Host.CC;
+            }
+            Assert.Contains("> no room Castle: Town, Start Room or Boss Room", output.ToString());
+            Assert.Contains("> the roguelite player is in Town", output.ToString());
+            Assert.Contains("[CrowdControl] BankGoldUp (givebankgold100) for Ann: Success", output.ToString());
+            Assert.Equal(2100, SaveManager.PlayerSaveData.GoldSaved);
+        }
+
+        [Fact]
         public void AFrameFillsBaseFromTheWorldThenRunsTheWholeQueueInOrder()
         {
             Host.Fresh();

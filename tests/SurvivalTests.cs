@@ -202,13 +202,13 @@ namespace Tests
             Started("hitplayer");
             Assert.Equal(90f, Stats.Health);
             Started("lowhealth");
-            Assert.Equal((1f, 10f), (Stats.Health, Stats.Fullness));
+            Assert.Equal((1f, 0.1f), (Stats.Health, Stats.Fullness));
+            Started("fullness100");
+            Assert.Equal(1f, Stats.Fullness);
             Started("fullhealth");
             Assert.Equal(100f, Stats.Health);
             Started("fullness0");
             Assert.Equal(0f, Stats.Fullness);
-            Started("fullness100");
-            Assert.Equal(100f, Stats.Fullness);
             Started("hydration0");
             Assert.Equal(1f, Stats.Thirst);
             Started("hydration100");
@@ -239,7 +239,7 @@ namespace Tests
             Started("ohko");
             Stats.Health = 50f;
             Host.Frames(1);
-            Assert.Equal((0.1f, 100f), (Stats.Health, Stats.Fullness));
+            Assert.Equal((0.1f, 1f), (Stats.Health, Stats.Fullness));
             Stop("ohko");
             Assert.Equal((70f, 0.5f), (Stats.Health, Stats.Fullness));
         }

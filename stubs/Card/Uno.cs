@@ -1,5 +1,6 @@
 // Stand-in for the card game (namespace UNO): four seats holding hands of cards, the card definitions,
-// the turn, action and rule managers, and the cheat manager that draws cards and shows the computer hands.
+// the turn manager that passes the turn round the table, the action and rule managers, and the cheat
+// manager that draws cards and shows the computer hands.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -199,6 +200,20 @@ namespace UNO
         /// <summary>1 clockwise, -1 counter-clockwise.</summary>
         public int turnDirection = 1;
         public TurnStatusType turnStatus;
+        /// <summary>The seat whose turn it is: none until the first turn passes to Top.</summary>
+        public Player current;
+        int frames;
+
+        /// <summary>The seats' play, without cards: every 2 s (120 frames) the turn passes to the next seat in turnDirection order.</summary>
+        void Update()
+        {
+            if (++frames < 120) return;
+            frames = 0;
+            Player[] seats = GameManager.GetInstance().players;
+            if (current != null) current.updateStatus(PLAYER_STATUS.IDLE);
+            current = seats[current == null ? 0 : (current.Index + turnDirection + seats.Length) % seats.Length];
+            current.StartTurn();
+        }
 
         /// <summary>Turns the table's direction arrow to turnDirection.</summary>
         public void reverseTurnDirection()

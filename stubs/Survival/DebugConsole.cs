@@ -63,7 +63,8 @@ public partial class DebugConsole : MonoBehaviour
                 FindObjectOfType<TheForestAtmosphere>().Weather = int.TryParse(arg, out int n) ? weathers[n] : arg;
                 break;
             case "setdifficultymode": GameSetup.Difficulty = Enum.Parse<GameSetup.DifficultyModes>(arg, true); break;
-            case "setstat": typeof(PlayerStats).GetField(arg).SetValue(stats, Number(words[2])); break;
+            // The console's stats run from 0 to 100; the 0-1 meters take the value as a fraction.
+            case "setstat": typeof(PlayerStats).GetField(arg).SetValue(stats, Number(words[2]) / (arg == "Fullness" || arg == "Thirst" ? 100f : 1f)); break;
             case "poison": stats.FoodPoisoning.Infected = true; break;
             case "hitlocalplayer": stats.Health -= Number(arg); break;
             case "fakehitplayer": stats.FakeHits++; break;
