@@ -38,7 +38,7 @@ namespace TestEffectPack
 				for (int i = 0; i < enemySpawnControllers.Length; i++)
 				{
 					EnemyController enemyInstance = enemySpawnControllers[i].EnemyInstance;
-					if ((bool)(UnityEngine.Object)enemyInstance && !enemyInstance.IsDead)
+					if ((bool)(UnityEngine.Object)enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
 					{
 						list.Add(enemyInstance);
 					}

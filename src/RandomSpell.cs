@@ -13,7 +13,7 @@ namespace TestEffectPack
 
 			if (Base.isReady() == false) return WarpWorld.CrowdControl.EffectResult.Retry;
 
-			AbilityType _current_ability = SaveManager.PlayerSaveData.CurrentCharacter.Weapon;
+			AbilityType _current_ability = SaveManager.PlayerSaveData.CurrentCharacter.Spell;
 			AbilityType[] availableSpells = CharacterCreator.GetAvailableSpells(PlayerManager.GetPlayerController().CharacterClass.ClassType);
 			// An empty spell list yields AbilityType.NONE. That skips the reroll loop and is then
 			// assigned as the spell.

@@ -13,7 +13,7 @@ namespace TestEffectPack
 
 			if (Base.isReady() == false) return WarpWorld.CrowdControl.EffectResult.Retry;
 
-			AbilityType _current_ability1 = SaveManager.PlayerSaveData.CurrentCharacter.Weapon;
+			AbilityType _current_ability1 = SaveManager.PlayerSaveData.CurrentCharacter.Talent;
 			AbilityType _current_ability2 = SaveManager.PlayerSaveData.CurrentCharacter.Spell;
 
 			int _loop_fail_safe = 0;

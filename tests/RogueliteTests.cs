@@ -208,7 +208,8 @@ namespace Tests
         public void KillEnemyKillsOneEnemyAtATime()
         {
             Assert.True(Run("killenemy").Succeeded);
-            Assert.Single(new[] { RogueliteScene.Grunt, RogueliteScene.Summoned, RogueliteScene.Boss }, e => e.IsDead);
+            Assert.Single(new[] { RogueliteScene.Grunt, RogueliteScene.Summoned }, e => e.IsDead);
+            Assert.False(RogueliteScene.Boss.IsDead);
         }
 
         [Fact]
@@ -239,6 +240,7 @@ namespace Tests
         }
 
         [Theory]
+        [InlineData("killenemy")]
         [InlineData("KillEnemies")]
         [InlineData("healenemies")]
         public void NonBossEffectsFailWhenOnlyTheBossIsLeft(string key)
@@ -308,20 +310,24 @@ namespace Tests
             Assert.Empty(TraitManager.ActiveTraitTypeList);
         }
 
+        /// <summary>The weapon reroll may give back the current weapon; the spell and talent rerolls avoid the current pick.</summary>
         [Theory]
-        [InlineData("randomweapon", CastAbilityType.Primary)]
-        [InlineData("randomspell", CastAbilityType.Secondary)]
-        [InlineData("randomtalent", CastAbilityType.Talent)]
-        public void RerollsChangeTheSaveDataAndTheEquippedAbility(string key, CastAbilityType slot)
+        [InlineData("randomweapon", CastAbilityType.Primary, false)]
+        [InlineData("randomspell", CastAbilityType.Secondary, true)]
+        [InlineData("randomtalent", CastAbilityType.Talent, true)]
+        public void RerollsChangeTheSaveDataAndTheEquippedAbility(string key, CastAbilityType slot, bool avoidsCurrent)
         {
             CharacterData data = Save.CurrentCharacter;
-            string field = slot == CastAbilityType.Primary ? "Weapon" : slot == CastAbilityType.Secondary ? "Spell" : "Talent";
-            typeof(CharacterData).GetField(field).SetValue(data, AbilityType.NONE);
-            Pc.CharacterClass.SetAbility(slot, AbilityType.NONE);
-            Assert.True(Run(key).Succeeded);
-            var saved = (AbilityType)typeof(CharacterData).GetField(field).GetValue(data);
-            Assert.NotEqual(AbilityType.NONE, saved);
-            Assert.Equal(saved, Pc.CharacterClass.Abilities[slot]);
+            var field = typeof(CharacterData).GetField(slot == CastAbilityType.Primary ? "Weapon" : slot == CastAbilityType.Secondary ? "Spell" : "Talent");
+            for (int i = 0; i < 30; i++)
+            {
+                var before = (AbilityType)field.GetValue(data);
+                Assert.True(Run(key).Succeeded);
+                var saved = (AbilityType)field.GetValue(data);
+                Assert.NotEqual(AbilityType.NONE, saved);
+                if (avoidsCurrent) Assert.NotEqual(before, saved);
+                Assert.Equal(saved, Pc.CharacterClass.Abilities[slot]);
+            }
         }
 
         [Theory]
