@@ -109,6 +109,7 @@ namespace Tests
             RunAndGunScene.LoadLevel();
             Host.Frames(1);
             Assert.Equal(TimedState.Running, effect.State);
+            // 62 of its 1800 running frames have passed: the start frame, 60, and this one.
             Host.Frames(30 * 60 - 62);
             Assert.Equal(TimedState.Running, effect.State);
             Host.Frames(1);

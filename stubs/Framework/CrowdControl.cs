@@ -93,7 +93,7 @@ namespace WarpWorld.CrowdControl
         /// <summary>One frame of the framework: stops and pending requests, then timed effects, then the queued actions.</summary>
         public void Update(float deltaTime)
         {
-            foreach (EffectWrapper w in stopping.Where(w => w.State != TimedState.Idle).ToArray())
+            foreach (EffectWrapper w in stopping)
                 Finish(w, true);
             stopping.Clear();
             foreach (EffectRequest request in pending.ToArray())
