@@ -122,7 +122,7 @@ namespace TestEffectPack
                 }
             }
             MelonLogger.Msg("Starting Process");
-            var csServerProcess = new System.Diagnostics.Process();
+            using var csServerProcess = new System.Diagnostics.Process();
             // Each argument is wrapped in double quotes so values containing spaces, such as the
             // game title or the streamer name, arrive as single arguments.
             csServerProcess.StartInfo.Arguments = "\"Tricky Towers\" \"" + Base.secret + "\" \"" + storeAccessToken + "\" \"" + "126" + "\" \"" + Base.version + "\" \"" + CrowdControl.instance.Streamer.name + "\"";
@@ -228,7 +228,6 @@ namespace TestEffectPack
                     if (brick is Brick)
                     {
                         Brick brick_ = (Brick)brick;
-                        brick_.ApplyModifier(modifier);
                         brick_.ApplyModifier(modifier);
                     }
                 }
@@ -490,7 +489,7 @@ namespace TestEffectPack
         {
             Brick currentBrick = (Brick)Base.getProperty(Base.brickControl, "_brick");
             float scale = (float)Base.getProperty(currentBrick, "_scale");
-            Base.callFunc(currentBrick, "_SetScale", 0.6f);
+            Base.callFunc(currentBrick, "_SetScale", 0.3f);
         }
 
         public override bool ShouldRun()

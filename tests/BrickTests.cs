@@ -105,7 +105,7 @@ namespace Tests
         [Theory]
         [InlineData("largebricks", 2f)]
         [InlineData("smallbricks", 0.6f)]
-        [InlineData("microbricks", 0.6f)]
+        [InlineData("microbricks", 0.3f)]
         public void SizeEffectScalesEachNewBrickWhileItRuns(string key, float scale)
         {
             Fresh();
