@@ -3,6 +3,7 @@ using System.Timers;
 using UNO;
 using UnityEngine;
 using System;
+using WarpWorld.CrowdControl;
 
 namespace TestEffectPack
 {
@@ -354,12 +355,16 @@ namespace TestEffectPack
             CheatManager.Instance.ShowAICards();
             CheatManager.Instance.ShowCards = true;
             var timer = new Timer();
-            // System.Timers.Timer raises Elapsed on a thread-pool thread, not Unity's main thread.
+            // System.Timers.Timer raises Elapsed on a thread-pool thread, not Unity's main thread,
+            // so the hide is handed to the framework's queue, which runs it on the main thread.
             // Stopping here makes it fire once.
             timer.Elapsed += delegate
             {
-                CheatManager.Instance.HideAICards();
-                CheatManager.Instance.ShowCards = false;
+                CrowdControl.ActionQueue.Enqueue(() =>
+                {
+                    CheatManager.Instance.HideAICards();
+                    CheatManager.Instance.ShowCards = false;
+                });
                 timer.Stop();
             };
             // The interval is 5000 ms, i.e. five seconds.

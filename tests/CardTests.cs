@@ -233,8 +233,11 @@ namespace Tests
             Assert.All(players, p => Assert.True(p.cardsShown));
             Assert.Equal(EffectResult.Failure, Host.Run("ShowCards", "Bottom").Result);
             var clock = Stopwatch.StartNew();
-            while (UNO.CheatManager.Instance.ShowCards && clock.Elapsed.TotalSeconds < 8) Thread.Sleep(50);
+            while (CrowdControl.ActionQueue.IsEmpty && clock.Elapsed.TotalSeconds < 8) Thread.Sleep(50);
             Assert.InRange(clock.Elapsed.TotalSeconds, 4, 8);
+            // The timer's thread only hands the hide on: it runs in the next frame, on the main thread.
+            Assert.True(UNO.CheatManager.Instance.ShowCards);
+            Host.Frames(1);
             Assert.Equal(new[] { false, false, true, false }, players.Select(p => p.cardsShown));
         }
 

@@ -3,6 +3,7 @@
 // again on later frames while the effect asks for a retry, runs timed effects for their running time,
 // and runs the actions the effects queue. The viewers' server is not here: requests come from the host.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -22,8 +23,8 @@ namespace WarpWorld.CrowdControl
 
         public static CrowdControl instance;
 
-        /// <summary>Actions the effects queue; all of them run, in order, at the end of each update.</summary>
-        public static Queue<Action> ActionQueue = new Queue<Action>();
+        /// <summary>Actions the effects queue, from any thread; all of them run, in order, at the end of each update.</summary>
+        public static ConcurrentQueue<Action> ActionQueue = new ConcurrentQueue<Action>();
 
         public CCUser Streamer;
         public readonly List<EffectWrapper> Effects;
@@ -102,9 +103,9 @@ namespace WarpWorld.CrowdControl
             foreach (EffectWrapper w in Effects.Where(w => w.State != TimedState.Idle).ToArray())
                 Run(w, deltaTime);
 
-            while (ActionQueue.Count > 0)
+            while (ActionQueue.TryDequeue(out Action action))
             {
-                try { ActionQueue.Dequeue()(); }
+                try { action(); }
                 catch (Exception ex) { LogError("queued action: " + ex); }
             }
         }
