@@ -18,7 +18,7 @@ namespace TestEffectPack
             int Aether_to_remove = 50;
 
             // The amount is fixed now, but the queued action subtracts it from whatever Aether is
-            // held when it runs.
+            // held when it runs, and never below 0.
             int Aether_remaining = SaveManager.PlayerSaveData.RuneOreCollected;
             // With no Aether held, the effect retries rather than succeeding with nothing taken.
             if (Aether_remaining == 0) return EffectResult.Retry;
@@ -27,7 +27,7 @@ namespace TestEffectPack
 
             EffectProcessing.ActionQueue.Enqueue(() =>
             {
-                SaveManager.PlayerSaveData.RuneOreCollected -= Aether_to_remove;
+                SaveManager.PlayerSaveData.RuneOreCollected = System.Math.Max(SaveManager.PlayerSaveData.RuneOreCollected - Aether_to_remove, 0);
                 Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.PerkModified,
                     PlayerManager.GetPlayerController());
 

@@ -18,11 +18,11 @@ namespace TestEffectPack
             // reached.
             if (currentMod > 1.9f) return EffectResult.Retry;
 
-            // The check runs now, the increase later. Triggers queued before it runs each pass the
-            // same check and add 0.1.
+            // The check runs now and again with the increase later, so triggers queued before it
+            // runs stop at the same bound.
             EffectProcessing.ActionQueue.Enqueue(() =>
             {
-                SaveManager.PlayerSaveData.Assist_EnemyDamageMod += 0.1f;
+                if (SaveManager.PlayerSaveData.Assist_EnemyDamageMod <= 1.9f) SaveManager.PlayerSaveData.Assist_EnemyDamageMod += 0.1f;
                 SaveManager.PlayerSaveData.EnableHouseRules = true;
                 TextPopupManager.DisplayTextDefaultPos(TextPopupType.InGameDebug,
                     "+10% Enemy Damage", PlayerManager.GetPlayerController());

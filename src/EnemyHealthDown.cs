@@ -18,11 +18,11 @@ namespace TestEffectPack
             // reached.
             if (currentMod < 0.6f) return EffectResult.Retry;
 
-            // The check runs now, the decrease later. Triggers queued before it runs each pass the
-            // same check and subtract 0.1.
+            // The check runs now and again with the decrease later, so triggers queued before it
+            // runs stop at the same bound.
             EffectProcessing.ActionQueue.Enqueue(() =>
             {
-                SaveManager.PlayerSaveData.Assist_EnemyHealthMod -= 0.1f;
+                if (SaveManager.PlayerSaveData.Assist_EnemyHealthMod >= 0.6f) SaveManager.PlayerSaveData.Assist_EnemyHealthMod -= 0.1f;
                 // House rules are switched on with every change to the assist modifier.
                 SaveManager.PlayerSaveData.EnableHouseRules = true;
 

@@ -15,13 +15,13 @@ namespace TestEffectPack
             var pc = PlayerManager.GetPlayerController();
 
 
-            // Keeps focus at 1 or above. The check is made now, but the decrease runs from the
-            // queue.
+            // Keeps focus at 1 or above. The check is made now, and again when the decrease runs
+            // from the queue.
             if (pc.BaseFocus <= 1) return EffectResult.Retry;
 
             EffectProcessing.ActionQueue.Enqueue(() =>
             {
-                pc.BaseFocus -= 1;
+                if (pc.BaseFocus > 1) pc.BaseFocus -= 1;
 
                 TextPopupManager.DisplayTextDefaultPos(TextPopupType.Stats, "Focus Down",
                     PlayerManager.GetPlayerController());

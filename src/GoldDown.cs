@@ -26,8 +26,8 @@ namespace TestEffectPack
 
             int goldTake = 250;
 
-            // Read at trigger time. It decides whether the effect runs and how much it takes, and
-            // it is later sent as the old value in GoldChanged.
+            // Read at trigger time. It decides whether the effect runs and how much it takes; it is
+            // read again when the action runs, and sent as the old value in GoldChanged.
             int oldGoldAmount = SaveManager.PlayerSaveData.GoldCollected;
 
             // With no gold at all, Retry so the request waits until the player has some.
@@ -39,8 +39,9 @@ namespace TestEffectPack
             EffectProcessing.ActionQueue.Enqueue(new Action(delegate ()
             {
                 
-                // Subtracts from the value current when the action runs, not from oldGoldAmount.
-                SaveManager.PlayerSaveData.GoldCollected = SaveManager.PlayerSaveData.GoldCollected - goldTake;
+                // Subtracts from the value current when the action runs, and never below 0.
+                oldGoldAmount = SaveManager.PlayerSaveData.GoldCollected;
+                SaveManager.PlayerSaveData.GoldCollected = Math.Max(oldGoldAmount - goldTake, 0);
                 // GoldChanged is broadcast so listeners learn of a change made by writing the save
                 // data directly.
                 Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.GoldChanged, PlayerManager.GetPlayerController(), new GoldChangedEventArgs(oldGoldAmount, SaveManager.PlayerSaveData.GoldCollected));

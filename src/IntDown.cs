@@ -23,11 +23,12 @@ namespace TestEffectPack
             if (!Base.isReady()) return WarpWorld.CrowdControl.EffectResult.Retry;
             PlayerController playerController = PlayerManager.GetPlayerController();
             // Retry at 1 or below, so a value that passes the check stays above 0 after the cut.
-            // For example, 1.5 becomes 0.5.
+            // For example, 1.5 becomes 0.5. The cut checks again when it runs, after any cut
+            // queued before it.
             if (playerController.BaseMagic <= 1.0f) return WarpWorld.CrowdControl.EffectResult.Retry;
             EffectProcessing.ActionQueue.Enqueue(new Action(delegate ()
             {
-                playerController.BaseMagic -= 1.0f;
+                if (playerController.BaseMagic > 1.0f) playerController.BaseMagic -= 1.0f;
                 TextPopupManager.DisplayTextDefaultPos(TextPopupType.RELIC, "Int Down", PlayerManager.GetPlayerController(), false, true);
 
             }));

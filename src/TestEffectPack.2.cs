@@ -54,9 +54,9 @@ namespace TestEffectPack
             if (!Base.isReady())
                 return EffectResult.Retry;
             PlayerController pc = PlayerManager.GetPlayerController();
-            pc.BaseStrength += 1;
 
             EffectProcessing.ActionQueue.Enqueue(() => {
+                pc.BaseStrength += 1;
                 TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Str Up", (BaseCharacterController)PlayerManager.GetPlayerController());
             });
             return EffectResult.Success;
