@@ -382,10 +382,10 @@ namespace TestEffectPack
 
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
-            // Restored directly rather than through the queue, while the counter that tells the
-            // game to apply it is queued.
-            PlayerPreferences.Fov = Base.oldFov;
+            // Restored through the queue, after the narrow value the last update queued, together
+            // with the counter that tells the game to apply it.
             CrowdControl.ActionQueue.Enqueue(() => {
+                PlayerPreferences.Fov = Base.oldFov;
                 Base.fovUpdateCount = 200;
             });
             Base.fov = false;

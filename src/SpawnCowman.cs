@@ -35,7 +35,7 @@ namespace TestEffectPack
                 // The spawn and message run later on the main thread, after Success has already
                 // been returned.
                 CrowdControl.ActionQueue.Enqueue(() => {
-                    debugConsole.HandleConsoleInput("spawnenemy fat");
+                    debugConsole.HandleConsoleInput("spawnmutant fat");
                     hudGui.ShowTodoListMessage(effectInstance.user.name + " spawned Cowman!");
                 });
 

@@ -189,9 +189,9 @@ namespace TestEffectPack
             Base.gravity = true;
 
             CrowdControl.ActionQueue.Enqueue(() => {
-                // Despite the names, the "high" effect writes 0.01 here and the "low" one writes
-                // 100; both are reset to 10 in OnStop.
-                Base.firstPersonCharacter.gravity = (float)0.01;
+                // The "high" effect writes 100 here and the "low" one writes 0.01; both are reset
+                // to 10 in OnStop.
+                Base.firstPersonCharacter.gravity = 100;
                 Base.hudGui.ShowTodoListMessage(effectInstance.user.name + " increased the gravity!");
             });
 
@@ -242,7 +242,7 @@ namespace TestEffectPack
             CrowdControl.ActionQueue.Enqueue(() => {
                 // Jump height and fall damage are not set here; OnUpdate keeps them at 25 and off
                 // for the whole run.
-                Base.firstPersonCharacter.gravity = 100;
+                Base.firstPersonCharacter.gravity = (float)0.01;
                 Base.hudGui.ShowTodoListMessage(effectInstance.user.name + " lowered the gravity!");
             });
 

@@ -96,7 +96,7 @@ namespace TestEffectPack
             }
 
             MelonLogger.Msg("Starting Process");
-            var process = new Process();
+            using var process = new Process();
             // Each argument is wrapped in quotes so values containing spaces, such as the streamer
             // name, stay single arguments.
             process.StartInfo.Arguments = '"' + "The Forest" + '"' + " " + '"' + secret + '"' + " " + '"' + cctoken + '"' + " " + '"' + "126" + '"' + " " + '"' + version + '"' + " " + '"' + CrowdControl.instance.Streamer.name + '"';

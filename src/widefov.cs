@@ -36,10 +36,10 @@ namespace TestEffectPack
 
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
-            PlayerPreferences.Fov = oldFov;
-            // Setting fovUpdateCount after restoring lets the restored value be applied over the
+            // Restored through the queue, after the wide value the last update queued. Setting
+            // fovUpdateCount after restoring lets the restored value be applied over the
             // following updates.
-            CrowdControl.ActionQueue.Enqueue(() => { fovUpdateCount = 200; });
+            CrowdControl.ActionQueue.Enqueue(() => { PlayerPreferences.Fov = oldFov; fovUpdateCount = 200; });
             fov = false;
             return true;
         }

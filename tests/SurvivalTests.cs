@@ -308,8 +308,8 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("highgravity", 0.01f, 2f)]
-        [InlineData("lowgravity", 100f, 25f)]
+        [InlineData("highgravity", 100f, 2f)]
+        [InlineData("lowgravity", 0.01f, 25f)]
         public void GravityChangesThenGoesBackToNormal(string key, float gravity, float jumpHeight)
         {
             Host.Fresh();

@@ -48,7 +48,8 @@ public partial class DebugConsole : MonoBehaviour
                     ? new Vector3(Number(words[1]), Number(words[2]), Number(words[3])) : places[arg];
                 break;
             case "spawnmutant": enemies.activeWorldCannibals.Add(Spawn(arg)); break;
-            case "spawnenemy": (arg == "worm" ? enemies.activeWorms : enemies.activeWorldCannibals).Add(Spawn(arg)); break;
+            // spawnenemy takes the worm and the girl; the other mutants come by spawnmutant.
+            case "spawnenemy" when arg == "worm" || arg == "girl": (arg == "worm" ? enemies.activeWorms : enemies.activeWorldCannibals).Add(Spawn(arg)); break;
             case "spawnpaintedfamily":
             case "spawnskinnedfamily":
             case "spawnregularfamily":
