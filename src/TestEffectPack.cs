@@ -401,7 +401,10 @@ namespace TestEffectPack
                 // invincibility on. Unlike OnStart, this runs directly rather than through the
                 // queue.
                 if (!PlayerStatsManager.DebugInvincible)
+                {
+                    Base.invul = false;
                     return true;
+                }
 
                 PlayerStatsManager.DebugToggleInvincible();
                 if (Base.isPlane())
