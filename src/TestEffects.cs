@@ -233,7 +233,7 @@ namespace TestEffectPack {
         }
 
         public override void OnAssignParameters(string[] prms) {
-            Logger.Msg($"OnAssignParameters {prms}");
+            Logger.Msg($"OnAssignParameters {string.Join(", ", prms)}");
         }
 
         public override void OnConnecting() {
