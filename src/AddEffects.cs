@@ -52,7 +52,7 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            if(!Base.isReady()) return EffectResult.Failure_Retryable;
+            if(!Base.isReady() || Base.fallSpeedChange) return EffectResult.Failure_Retryable;
             
             Base.fallSpeedChange = true;
             return EffectResult.Success;
@@ -145,7 +145,7 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            if(!Base.isReady()) return EffectResult.Failure_Retryable;
+            if(!Base.isReady() || Base.fallSpeedChange) return EffectResult.Failure_Retryable;
             
             Base.fallSpeedChange = true;
             return EffectResult.Success;
@@ -182,9 +182,9 @@ namespace TestEffectPack
     {
         public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
         {
-            // A giant brick is refused while a small or large size effect is active, because those
-            // would overwrite the scale on their next update.
-            if(!Base.isReady() || Base.smallBricks || Base.largeBricks) return EffectResult.Failure_Retryable;
+            // A giant brick is refused while a small, large or micro size effect is active, because
+            // those would overwrite the scale on their next update.
+            if(!Base.isReady() || Base.smallBricks || Base.largeBricks || Base.microBricks) return EffectResult.Failure_Retryable;
             
             try
             {
@@ -433,7 +433,7 @@ namespace TestEffectPack
         {
             // LockRotate also sets spinChange, which blocks SpinningBricks and LockMovement for as
             // long as it runs.
-            if(!Base.isReady() || Base.lockMovement) return EffectResult.Failure_Retryable;
+            if(!Base.isReady() || Base.lockMovement || Base.spinChange) return EffectResult.Failure_Retryable;
             
             Base.lockRotate = true;
             Base.spinChange = true;

@@ -95,7 +95,9 @@ namespace Tests
         [InlineData("fastfallspeed", "slowfallspeed")]
         [InlineData("slowfallspeed", "nofallspeed")]
         [InlineData("nofallspeed", "slowfallspeed")]
-        public void NoAndSlowFallAreRefusedWhileAnotherFallSpeedRuns(string running, string refused)
+        [InlineData("slowfallspeed", "extremefallspeed")]
+        [InlineData("nofallspeed", "fastfallspeed")]
+        public void FallSpeedEffectsAreRefusedWhileAnotherFallSpeedRuns(string running, string refused)
         {
             Fresh();
             Start(running);
@@ -134,6 +136,7 @@ namespace Tests
         [InlineData("giantbrick", "largebricks")]
         [InlineData("giantbrick", "smallbricks")]
         [InlineData("giantbrick", "microbricks")]
+        [InlineData("microbricks", "giantbrick")]
         public void SizeEffectsRefuseEachOtherAndAGiantBrick(string first, string refused)
         {
             Fresh();
@@ -195,6 +198,7 @@ namespace Tests
         [InlineData("inverthorizontal", "lockmovement")]
         [InlineData("lockmovement", "lockrotate")]
         [InlineData("lockmovement", "inverthorizontal")]
+        [InlineData("spinningbricks", "lockrotate")]
         public void ControlLocksRefuseEachOther(string running, string refused)
         {
             Fresh();
