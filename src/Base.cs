@@ -33,7 +33,7 @@ namespace TestEffectPack
         public static TheForest.weaponInfo weaponInfo;
         public static global::HudGui hudGui;
 
-        // Brick (Patches.2.cs)
+        // Brick (BrickPatches.cs)
         public static LocalGamePlayController localGamePlayController;
         public static LocalGameController localGameController;
         public static GameStateController gameStateController;
