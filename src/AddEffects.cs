@@ -488,7 +488,6 @@ namespace TestEffectPack
         public override void OnUpdate()
         {
             Brick currentBrick = (Brick)Base.getProperty(Base.brickControl, "_brick");
-            float scale = (float)Base.getProperty(currentBrick, "_scale");
             Base.callFunc(currentBrick, "_SetScale", 0.3f);
         }
 
@@ -787,7 +786,6 @@ namespace TestEffectPack
         public override void OnUpdate()
         {
             Brick currentBrick = (Brick)Base.getProperty(Base.brickControl, "_brick");
-            float scale = (float)Base.getProperty(currentBrick, "_scale");
             Base.callFunc(currentBrick, "_SetScale", 0.6f);
         }
 
