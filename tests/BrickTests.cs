@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The brick game's effects (issue 5), sent as a viewer through the framework replacement.</summary>
+    /// <summary>The brick game's effects, sent as a viewer through the framework replacement.</summary>
     public class BrickTests
     {
         static Brick Current => (Brick)Base.getProperty(Base.brickControl, "_brick");
