@@ -135,13 +135,13 @@ namespace Tests
         }
 
         [Fact]
-        public void ReplaceeRandomCardsRewritesDistinctBottomCardsOrFails()
+        public void ReplaceRandomCardsRewritesDistinctBottomCardsOrFails()
         {
             Host.Fresh();
             var bottom = Hand("Bottom", Enumerable.Repeat("Red Zero", 7).ToArray());
-            Assert.True(Host.Run("ReplaceeRandomCards", "Blue", "Nine", "7").Succeeded);
+            Assert.True(Host.Run("ReplaceRandomCards", "Blue", "Nine", "7").Succeeded);
             Assert.Equal(7, Count(bottom, UNO.COLORS.blue, CardID.Nine));
-            Assert.Equal(EffectResult.Failure, Host.Run("ReplaceeRandomCards", "Green", "One", "8").Result);
+            Assert.Equal(EffectResult.Failure, Host.Run("ReplaceRandomCards", "Green", "One", "8").Result);
             Assert.Equal(7, Count(bottom, UNO.COLORS.blue, CardID.Nine));
         }
 

@@ -6,7 +6,7 @@ using WarpWorld.CrowdControl;
 namespace TestEffectPack
 {
     [MLCC_ParamEffectData(ID = 9, Name = "Replace Random Cards", Price = 20)]
-    public class ReplaceeRandomCards : MLCC_ParamEffect
+    public class ReplaceRandomCards : MLCC_ParamEffect
     {
         #region EffectMethods
         public override void OnLoad()
