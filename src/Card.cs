@@ -85,7 +85,7 @@ namespace TestEffectPack
         /// </summary>
         public static bool operator ==(Card card1, UNO.Card card2)
         {
-            var card = new Card(card2.Def.Color, (CardID)(int)card2.Def.Value);
+            var card = new Card(card2.Def.Color, (CardID)card2.Def.Value);
             WarpWorld.CrowdControl.CrowdControl.LogError("COMPARING  " + card1.Color + " " + card1.Value + " TO " + card.Color + "-" + card.Value);
             return card1 == card;
         }

@@ -24,8 +24,7 @@ namespace TestEffectPack
         public override EffectResult OnTriggerEffect(CCEffectInstanceParameters effectInstance)
         {
             var card = new Card(effectInstance.GetParameter(1), effectInstance.GetParameter(2));
-            var result = Game.DrawCardFromDeck(effectInstance.GetParameter(0), card, Convert.ToInt32(effectInstance.GetParameter(3)));
-            return result ? EffectResult.Success : EffectResult.Failure;
+            return Game.DrawCardFromDeck(effectInstance.GetParameter(0), card, Convert.ToInt32(effectInstance.GetParameter(3))) ? EffectResult.Success : EffectResult.Failure;
         }
         #endregion
 

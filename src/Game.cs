@@ -49,8 +49,7 @@ namespace TestEffectPack
         /// </summary>
         public static Player Player(PlayerTarget target)
         {
-            var players = GameManager.GetInstance().players;
-            return players[Convert.ToByte(target)];
+            return GameManager.GetInstance().players[Convert.ToByte(target)];
         }
 
         public static void UpdatePlayer(Player player, PlayerTarget target)
@@ -234,8 +233,7 @@ namespace TestEffectPack
         {
             foreach (UNO.Card card in player.cards)
             {
-                Card unoCard = Card.GetRandom();
-                unoCard.Replace(card);
+                Card.GetRandom().Replace(card);
             }
             return true;
         }
