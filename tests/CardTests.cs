@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The card game's effects (issue 4), sent as a viewer through the framework replacement.</summary>
+    /// <summary>The card game's effects, sent as a viewer through the framework replacement.</summary>
     public class CardTests
     {
         /// <summary>Sets a seat's dealt hand of seven to these cards ("Red Five"), through the pack's own removal and rewrite.</summary>
