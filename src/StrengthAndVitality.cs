@@ -40,7 +40,7 @@ namespace TestEffectPack
             // processed, not inside this call.
             EffectProcessing.ActionQueue.Enqueue(() => {
                 pc.BaseStrength -= 1;
-                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Str Down", (BaseCharacterController)PlayerManager.GetPlayerController());
+                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Str Down", PlayerManager.GetPlayerController());
             });
             return EffectResult.Success;
         }
@@ -57,7 +57,7 @@ namespace TestEffectPack
 
             EffectProcessing.ActionQueue.Enqueue(() => {
                 pc.BaseStrength += 1;
-                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Str Up", (BaseCharacterController)PlayerManager.GetPlayerController());
+                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Str Up", PlayerManager.GetPlayerController());
             });
             return EffectResult.Success;
         }
@@ -88,7 +88,7 @@ namespace TestEffectPack
                 // the event only prompts listeners to refresh.
                 Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.HEALTH_CHANGED, PlayerManager.GetPlayerController(), new HealthChangeEventArgs(pc, pc.CurrentHealthAsInt, pc.CurrentHealthAsInt));
                 Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.MAX_HEALTH_CHANGED, PlayerManager.GetPlayerController(), new MaxHealthChangeEventArgs(pc.ActualMaxHealth, oldMaxHealth));
-                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Vit Down", (BaseCharacterController)PlayerManager.GetPlayerController());
+                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Vit Down", PlayerManager.GetPlayerController());
             });
             return EffectResult.Success;
         }
@@ -111,7 +111,7 @@ namespace TestEffectPack
 
                 Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.HEALTH_CHANGED, PlayerManager.GetPlayerController(), new HealthChangeEventArgs(pc, pc.CurrentHealthAsInt, pc.CurrentHealthAsInt));
                 Messenger<GameMessenger, GameEvent>.Broadcast(GameEvent.MAX_HEALTH_CHANGED, PlayerManager.GetPlayerController(), new MaxHealthChangeEventArgs(pc.ActualMaxHealth, oldMaxHealth));
-                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Vit Up", (BaseCharacterController)PlayerManager.GetPlayerController());
+                TextPopupManager.DisplayTextDefaultPos(TextPopupType.EFFECT, "Vit Up", PlayerManager.GetPlayerController());
 
             });
             return EffectResult.Success;
