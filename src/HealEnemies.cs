@@ -42,7 +42,7 @@ namespace TestEffectPack
                 // The Unity bool test skips destroyed enemies. Bosses are always left untouched.
                 if (obj && !obj.IsDead && !obj.IsBoss)
                 {
-                    ((BaseCharacterController)obj).ResetHealth();
+                    obj.ResetHealth();
                     didAny = true;
                 }
             }
@@ -56,7 +56,7 @@ namespace TestEffectPack
                     EnemyController enemyInstance = enemySpawnController.EnemyInstance;
                     if (enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
                     {
-                        ((BaseCharacterController)enemyInstance).ResetHealth();
+                        enemyInstance.ResetHealth();
                         didAny = true;
                     }
                 }

@@ -43,7 +43,7 @@ namespace TestEffectPack
                 // skipped by the Unity bool test.
                 if (obj && !obj.IsDead && obj.IsBoss)
                 {
-                    ((BaseCharacterController)obj).KillCharacter(((Component)PlayerManager.GetPlayerController()).gameObject, true);
+                    obj.KillCharacter(PlayerManager.GetPlayerController().gameObject, true);
                     didAny = true;
                 }
             }
@@ -57,7 +57,7 @@ namespace TestEffectPack
                     EnemyController enemyInstance = enemySpawnController.EnemyInstance;
                     if (enemyInstance && !enemyInstance.IsDead && enemyInstance.IsBoss)
                     {
-                        ((BaseCharacterController)enemyInstance).KillCharacter(((Component)PlayerManager.GetPlayerController()).gameObject, true);
+                        enemyInstance.KillCharacter(PlayerManager.GetPlayerController().gameObject, true);
                         didAny = true;
                     }
                 }
