@@ -30,7 +30,7 @@ namespace TestEffectPack
 			{
 				// The Unity bool cast also rejects destroyed objects. IsDead stops a second kill
 				// of an enemy met in both loops.
-				if ((bool)(UnityEngine.Object)item && !item.IsDead && !item.IsBoss)
+				if (item && !item.IsDead && !item.IsBoss)
 				{
 					item.KillCharacter(PlayerManager.GetPlayerController().gameObject);
 					wasSuccessful = true;
@@ -38,13 +38,13 @@ namespace TestEffectPack
 			}
 
 			BaseRoom currentPlayerRoom = PlayerManager.GetCurrentPlayerRoom();
-			if ((bool)(UnityEngine.Object)(UnityEngine.Object)currentPlayerRoom)
+			if (currentPlayerRoom)
 			{
 				EnemySpawnController[] enemySpawnControllers = currentPlayerRoom.SpawnControllerManager.EnemySpawnControllers;
 				for (int i = 0; i < enemySpawnControllers.Length; i++)
 				{
 					EnemyController enemyInstance = enemySpawnControllers[i].EnemyInstance;
-					if ((bool)(UnityEngine.Object)enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
+					if (enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
 					{
 						enemyInstance.KillCharacter(PlayerManager.GetPlayerController().gameObject);
 						wasSuccessful = true;

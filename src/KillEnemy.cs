@@ -25,20 +25,20 @@ namespace TestEffectPack
 			List<EnemyController> _slist = (List<EnemyController>)_summonedList.GetValue(_enemymanager);
 			foreach (EnemyController item in _slist)
 			{
-                if ((bool)(UnityEngine.Object)item && !item.IsDead && !item.IsBoss)
+                if (item && !item.IsDead && !item.IsBoss)
                 {
                     list.Add(item);
                 }
             }
 
 			BaseRoom currentPlayerRoom = PlayerManager.GetCurrentPlayerRoom();
-			if ((bool)(UnityEngine.Object)(UnityEngine.Object)currentPlayerRoom)
+			if (currentPlayerRoom)
 			{
 				EnemySpawnController[] enemySpawnControllers = currentPlayerRoom.SpawnControllerManager.EnemySpawnControllers;
 				for (int i = 0; i < enemySpawnControllers.Length; i++)
 				{
 					EnemyController enemyInstance = enemySpawnControllers[i].EnemyInstance;
-					if ((bool)(UnityEngine.Object)enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
+					if (enemyInstance && !enemyInstance.IsDead && !enemyInstance.IsBoss)
 					{
 						list.Add(enemyInstance);
 					}

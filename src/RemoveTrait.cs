@@ -292,7 +292,7 @@ namespace TestEffectPack
 				BaseTrait baseTrait = TraitLibrary.GetTrait(_trait);
 				// The Unity bool cast also rejects a destroyed object. No library entry means
 				// Failure.
-				if ((bool)(UnityEngine.Object)baseTrait)
+				if (baseTrait)
                 {
 					EffectProcessing.ActionQueue.Enqueue(() =>
                     {
