@@ -13,7 +13,7 @@ namespace TestEffectPack
             if (!Base.isReady()) return EffectResult.Retry;
 
             var pc = PlayerManager.GetPlayerController();
-            var MaxHealth = pc.ActualMaxMana;
+            var MaxMana = pc.ActualMaxMana;
 
             // Full mana retries rather than succeeding with no change.
             if (pc.CurrentMana >= pc.ActualMaxMana) return EffectResult.Retry;
@@ -23,8 +23,8 @@ namespace TestEffectPack
                 // Measured when the action runs, before SetMana. The fraction is dropped by the
                 // int cast.
                 var healed = (int)(pc.ActualMaxMana - pc.CurrentMana);
-                // MaxHealth holds the mana maximum read at trigger time.
-                pc.SetMana(MaxHealth, false, true, false);
+                // MaxMana holds the mana maximum read at trigger time.
+                pc.SetMana(MaxMana, false, true, false);
                 TextPopupManager.DisplayTextDefaultPos(TextPopupType.Mana, healed.ToString(),
                     PlayerManager.GetPlayerController());
             });
