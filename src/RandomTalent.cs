@@ -13,8 +13,8 @@ namespace TestEffectPack
 
 			if (Base.isReady() == false) return WarpWorld.CrowdControl.EffectResult.Retry;
 
-			AbilityType _current_ability1 = SaveManager.PlayerSaveData.CurrentCharacter.Talent;
-			AbilityType _current_ability2 = SaveManager.PlayerSaveData.CurrentCharacter.Spell;
+			AbilityType _current_talent = SaveManager.PlayerSaveData.CurrentCharacter.Talent;
+			AbilityType _current_spell = SaveManager.PlayerSaveData.CurrentCharacter.Spell;
 
 			int _loop_fail_safe = 0;
 			ClassType playerClass = ClassType.ClassNone;
@@ -23,7 +23,7 @@ namespace TestEffectPack
 			AbilityType newAbility = (availableTalents.Length != 0) ? availableTalents[RNGManager.GetRandomNumber(RngID.Miscellaneous, "GetRandomTalent", 0, availableTalents.Length)] : AbilityType.NONE;
 			// Rerolls up to 50 times while the pick equals either saved value read above. An empty
 			// pool gives NONE and skips the loop.
-			while (newAbility != AbilityType.NONE && (newAbility == _current_ability1 || newAbility == _current_ability2) && _loop_fail_safe < 50)
+			while (newAbility != AbilityType.NONE && (newAbility == _current_talent || newAbility == _current_spell) && _loop_fail_safe < 50)
 			{
 				_loop_fail_safe++;
 				newAbility = availableTalents[RNGManager.GetRandomNumber(RngID.Miscellaneous, "GetRandomTalent", 0, availableTalents.Length)];
