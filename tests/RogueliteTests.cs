@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The roguelite's effects (issue 7), sent as a viewer through the framework replacement.</summary>
+    /// <summary>The roguelite's effects, sent as a viewer through the framework replacement.</summary>
     public class RogueliteTests
     {
         public RogueliteTests()
