@@ -21,7 +21,7 @@ namespace TestEffectPack
 
         // ---- Game references captured by the Harmony prefixes ----
 
-        // Survival (Patches.cs)
+        // Survival (SurvivalPatches.cs)
         public static global::FirstPersonCharacter firstPersonCharacter;
         public static TheForest.Items.Inventory.PlayerInventory playerInventory;
         public static global::PlayerStats playerStats;
