@@ -568,7 +568,7 @@ namespace TestEffectPack
             Categories = new[] { "Weapons", "Give Weapon" },
             Price = 50,
             Morality = Morality.Good)]
-    class Give : MLCC_Effect
+    class GiveClimbingAxe : MLCC_Effect
     {
         public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
         {
