@@ -41,14 +41,14 @@ namespace TestEffectPack
                 // Adds an id once per matching list entry, so a drink held in more entries is more
                 // likely to be picked. For example, two soda entries and one booze entry give soda
                 // a 2 in 3 chance.
-                var avaialbleDrinks = new System.Collections.Generic.List<int>();
+                var availableDrinks = new System.Collections.Generic.List<int>();
                 for (int i = 0; i < possessedItems.Count; i++)
-                    if (drinkTypes.ContainsKey(possessedItems[i]._itemId)) avaialbleDrinks.Add(possessedItems[i]._itemId);
+                    if (drinkTypes.ContainsKey(possessedItems[i]._itemId)) availableDrinks.Add(possessedItems[i]._itemId);
                 // Holding no listed drink is a temporary failure, so the request can be retried.
-                if (avaialbleDrinks.Count == 0) return EffectResult.FAILURE_TEMPORARY;
+                if (availableDrinks.Count == 0) return EffectResult.FAILURE_TEMPORARY;
                 // The drink is picked now, before queuing. If that id is gone when the action
                 // runs, nothing is removed and no message is shown.
-                int drinkChoice = avaialbleDrinks[Base.rnd.Next(avaialbleDrinks.Count)];
+                int drinkChoice = availableDrinks[Base.rnd.Next(availableDrinks.Count)];
 
                 CrowdControl.ActionQueue.Enqueue(() => {
                     var items = Base.playerInventory._possessedItems;

@@ -53,15 +53,15 @@ namespace TestEffectPack
                 // Adds an id once per matching list entry, so foods held in more entries are more
                 // likely to be picked. For example, three fish entries and one oyster entry give
                 // fish a 3 in 4 chance.
-                var avaialbleFood = new System.Collections.Generic.List<int>();
+                var availableFood = new System.Collections.Generic.List<int>();
                 for (int i = 0; i < possessedItems.Count; i++)
-                    if (foodTypes.ContainsKey(possessedItems[i]._itemId)) avaialbleFood.Add(possessedItems[i]._itemId);
+                    if (foodTypes.ContainsKey(possessedItems[i]._itemId)) availableFood.Add(possessedItems[i]._itemId);
                 // Holding none of the listed foods is a temporary failure, so the request can be
                 // retried.
-                if (avaialbleFood.Count == 0) return EffectResult.FAILURE_TEMPORARY;
+                if (availableFood.Count == 0) return EffectResult.FAILURE_TEMPORARY;
                 // The food is picked before queuing. If that id is gone by the time the action
                 // runs, nothing is removed and no message is shown.
-                int foodChoice = avaialbleFood[Base.rnd.Next(avaialbleFood.Count)];
+                int foodChoice = availableFood[Base.rnd.Next(availableFood.Count)];
                 
                 CrowdControl.ActionQueue.Enqueue(() => {
                     var items = Base.playerInventory._possessedItems;
