@@ -59,8 +59,8 @@ namespace TestEffectPack
                 // Worms are counted alongside cannibals; if both lists are empty the request waits
                 // instead of spending the viewer's payment on nothing.
                 int cannibals = Base.mutantController.activeWorldCannibals.Count;
-                int cavePigs = Base.mutantController.activeWorms.Count;
-                if (cannibals == 0 && cavePigs == 0)
+                int worms = Base.mutantController.activeWorms.Count;
+                if (cannibals == 0 && worms == 0)
                 {
                     return EffectResult.Retry;
                 }
