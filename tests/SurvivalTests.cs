@@ -43,7 +43,7 @@ namespace Tests
             for (int i = 0; i < count; i++) list.Add(new GameObject("enemy"));
         }
 
-        // ---- 1. and 2. Items ----
+        // ---- Items ----
 
         [Theory]
         [InlineData("givechainsaw", 261, 262)]
@@ -107,7 +107,7 @@ namespace Tests
             Assert.Single(Inventory._possessedItems);
         }
 
-        // ---- 3. Teleport ----
+        // ---- Teleport ----
 
         [Theory]
         [InlineData("tpcampsite", 730, 78, 629)]
@@ -120,7 +120,7 @@ namespace Tests
             Assert.Equal(new Vector3(x, y, z), Base.firstPersonCharacter.transform.position);
         }
 
-        // ---- 4. Spawns ----
+        // ---- Spawns ----
 
         [Theory]
         [InlineData("spawnarmsy", 1, 0)]
@@ -152,7 +152,7 @@ namespace Tests
             Assert.Equal(cannibals + worms + (spawns ? 1 : 0), Enemies.activeWorldCannibals.Count + Enemies.activeWorms.Count);
         }
 
-        // ---- 5. Weather, time of day, difficulty ----
+        // ---- Weather, time of day, difficulty ----
 
         [Theory]
         [InlineData("cloudy", "cloudy")]
@@ -189,7 +189,7 @@ namespace Tests
             Assert.Equal(to, GameSetup.Difficulty);
         }
 
-        // ---- 6. Instant player stats ----
+        // ---- Instant player stats ----
 
         [Fact]
         public void PlayerStatEffectsChangeTheirStat()
@@ -215,7 +215,7 @@ namespace Tests
             Assert.Equal(0f, Stats.Thirst);
         }
 
-        // ---- 7. Timed holds ----
+        // ---- Timed holds ----
 
         [Fact]
         public void InvincibilityUndoesDamageAndBlocksHitsUntilStopped()
@@ -288,7 +288,7 @@ namespace Tests
             Assert.Equal(5000 - 1212, enemy.Health);
         }
 
-        // ---- 8. Timed movement, FOV, game speed, fake hits ----
+        // ---- Timed movement, FOV, game speed, fake hits ----
 
         [Fact]
         public void FastSprintAndForceCrouchShareOneSlotAndRestore()
@@ -359,7 +359,7 @@ namespace Tests
             Assert.Equal(100f, Stats.Health);
         }
 
-        // ---- 9. World ----
+        // ---- World ----
 
         [Fact]
         public void AnimalsSpawnAndAllAreKilled()
