@@ -22,16 +22,16 @@ namespace TestEffectPack
         // ---- Game references captured by the Harmony prefixes ----
 
         // Survival (SurvivalPatches.cs)
-        public static global::FirstPersonCharacter firstPersonCharacter;
+        public static FirstPersonCharacter firstPersonCharacter;
         public static TheForest.Items.Inventory.PlayerInventory playerInventory;
-        public static global::PlayerStats playerStats;
-        public static global::DebugConsole debugConsole;
-        public static global::camFollowHead camFollowHead;
-        public static global::playerAnimatorControl playerAnimatorControl;
-        public static global::TheForestAtmosphere theForestAtmosphere;
+        public static PlayerStats playerStats;
+        public static DebugConsole debugConsole;
+        public static camFollowHead camFollowHead;
+        public static playerAnimatorControl playerAnimatorControl;
+        public static TheForestAtmosphere theForestAtmosphere;
         public static TheForest.mutantController mutantController;
         public static TheForest.weaponInfo weaponInfo;
-        public static global::HudGui hudGui;
+        public static HudGui hudGui;
 
         // Brick (BrickPatches.cs)
         public static LocalGamePlayController localGamePlayController;
