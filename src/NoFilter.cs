@@ -22,9 +22,8 @@ namespace TestEffectPack
     {
         public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || (!Base.onMap() && !Base.inLevel()) || (!Base.onMap() && !Base.P1Ready());
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || (!Base.onMap() && !Base.inLevel()) || (!Base.onMap() && !Base.P1Ready()))
             {
                 result = EffectResult.Retry;
             }
@@ -34,8 +33,7 @@ namespace TestEffectPack
                 {
                     // A filter that is already off would make this a paid no-op, so it retries
                     // rather than succeeding.
-                    bool flag2 = PlayerData.Data.filter == BlurGamma.Filter.NoFilter;
-                    if (flag2)
+                    if (PlayerData.Data.filter == BlurGamma.Filter.NoFilter)
                     {
                         return EffectResult.Retry;
                     }

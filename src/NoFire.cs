@@ -26,9 +26,8 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = EffectResult.Retry;
             }
@@ -36,15 +35,13 @@ namespace TestEffectPack
             {
                 // Retries while Base.ultra is set or in the mausoleum. Firing is then never
                 // blocked in those states.
-                bool ultra = Base.ultra;
-                if (ultra)
+                if (Base.ultra)
                 {
                     result = EffectResult.Retry;
                 }
                 else
                 {
-                    bool flag2 = Base.isMausoleum();
-                    if (flag2)
+                    if (Base.isMausoleum())
                     {
                         result = EffectResult.Retry;
                     }
@@ -56,8 +53,7 @@ namespace TestEffectPack
                             // later shots relies on Base.noFire, set below.
                             PatchA.ActionQueue.Enqueue(delegate
                             {
-                                bool flag3 = !Base.isPlane();
-                                if (flag3)
+                                if (!Base.isPlane())
                                 {
                                     LevelPlayerController levelPlayerController = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
                                     AbstractLevelWeapon currentWeapon = levelPlayerController.weaponManager.CurrentWeapon;
@@ -109,9 +105,8 @@ namespace TestEffectPack
         // ultra or the mausoleum.
         public override bool ShouldRun()
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             bool result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = false;
             }

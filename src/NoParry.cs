@@ -20,16 +20,14 @@ namespace TestEffectPack
 	{
 		public override EffectResult OnStart(CCEffectInstance effectInstance)
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
 			EffectResult result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
 			{
 				result = EffectResult.Retry;
 			}
 			else
 			{
-				bool flag2 = Base.isMausoleum();
-				if (flag2)
+				if (Base.isMausoleum())
 				{
 					result = EffectResult.Retry;
 				}
@@ -39,12 +37,10 @@ namespace TestEffectPack
 					{
 						// Ground and plane levels use different controllers, so each has its own
 						// readiness test.
-						bool flag3 = !Base.isPlane();
-						if (flag3)
+						if (!Base.isPlane())
 						{
 							LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
-							bool freezePosition = player.weaponManager.FreezePosition;
-							if (freezePosition)
+							if (player.weaponManager.FreezePosition)
 							{
 								return EffectResult.Retry;
 							}
@@ -54,8 +50,7 @@ namespace TestEffectPack
 							PlanePlayerController player = PlayerManager.GetPlayer<PlanePlayerController>(PlayerId.PlayerOne);
 							// A plane speed of exactly 0 is treated as not controllable yet, so
 							// the effect retries.
-							bool speed = player.motor.properties.speed == 0f;
-							if (speed)
+							if (player.motor.properties.speed == 0f)
 							{
 								return EffectResult.Retry;
 							}
@@ -81,8 +76,7 @@ namespace TestEffectPack
 		}
 		public override bool ShouldRun()
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
 			{
 				return false;
 			}

@@ -24,23 +24,20 @@ namespace TestEffectPack
 	{
 		public override EffectResult OnStart(CCEffectInstance effectInstance)
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
 			EffectResult result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
 			{
 				result = EffectResult.Retry;
 			}
 			else
 			{
-				bool ultra = Base.ultra;
-				if (ultra)
+				if (Base.ultra)
 				{
 					result = EffectResult.Retry;
 				}
 				else
 				{
-					bool flag2 = Base.isMausoleum();
-					if (flag2)
+					if (Base.isMausoleum())
 					{
 						result = EffectResult.Retry;
 					}
@@ -63,8 +60,7 @@ namespace TestEffectPack
 		// Runs whenever Player 1 is ready in a level, regardless of ultra or the mausoleum.
 		public override bool ShouldRun()
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
-			return !flag;
+			return Base.isReady() && Base.inLevel() && Base.P1Ready();
 		}
 	}
 }
