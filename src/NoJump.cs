@@ -25,16 +25,14 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = EffectResult.Retry;
             }
             else
             {
-                bool flag2 = Base.isPlane();
-                if (flag2)
+                if (Base.isPlane())
                 {
                     result = EffectResult.Retry;
                 }
@@ -45,23 +43,20 @@ namespace TestEffectPack
                         LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
                         // Retries while the weapon manager has frozen the player's position, so
                         // the effect is not spent while the player cannot act.
-                        bool freezePosition = player.weaponManager.FreezePosition;
-                        if (freezePosition)
+                        if (player.weaponManager.FreezePosition)
                         {
                             result = EffectResult.Retry;
                             return result;
                         }
-                        Type type = player.motor.GetType();
                         // properties is a non-public field of the motor, read by reflection. A
                         // missing field yields null, and the throw from GetValue is caught below
                         // as Retry.
-                        var DamageReceiver = type.GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                        LevelPlayerMotor.Properties properties = (LevelPlayerMotor.Properties)DamageReceiver.GetValue(player.motor);
+                        var field = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                        LevelPlayerMotor.Properties properties = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
                         // The unmodified jump power is expected to be exactly -0.755. Any other
                         // value is treated as already altered, and the effect retries rather than
                         // stacking.
-                        bool flag3 = properties.jumpPower != -0.755f;
-                        if (flag3)
+                        if (properties.jumpPower != -0.755f)
                         {
                             result = EffectResult.Retry;
                             return result;
@@ -88,10 +83,9 @@ namespace TestEffectPack
         // LevelPlayerController, the null access throws and the method returns false.
         public override bool OnStop(CCEffectInstance effectInstance, bool force)
         {
-            LevelPlayerController levelPlayerController;
             try
             {
-                levelPlayerController = (PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController);
+                LevelPlayerController levelPlayerController = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
 
                 levelPlayerController.motor.EnableJump();
             }
@@ -108,8 +102,7 @@ namespace TestEffectPack
         {
             try
             {
-                bool flag1 = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
-                if (flag1)
+                if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
                 {
                     return false;
                 }

@@ -26,16 +26,14 @@ namespace TestEffectPack
 	{
 		public override EffectResult OnStart(CCEffectInstance effectInstance)
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P2Ready();
 			EffectResult result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P2Ready())
 			{
 				result = EffectResult.Retry;
 			}
 			else
 			{
-				bool flag2 = Base.isPlane();
-				if (flag2)
+				if (Base.isPlane())
 				{
 					result = EffectResult.Retry;
 				}
@@ -44,20 +42,18 @@ namespace TestEffectPack
 					try
 					{
 						LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerTwo) as LevelPlayerController;
-						bool freezePosition = player.weaponManager.FreezePosition;
-						if (freezePosition)
+						if (player.weaponManager.FreezePosition)
 						{
 							result = EffectResult.Retry;
 							return result;
 						}
 						// Reads the private motor properties by reflection. A missing field
 						// throws, which the catch turns into Retry.
-						var DamageReceiver = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-						LevelPlayerMotor.Properties properties = (LevelPlayerMotor.Properties)DamageReceiver.GetValue(player.motor);
+						var field = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+						LevelPlayerMotor.Properties properties = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
 						// Only the unmodified jump power of -0.755 is accepted. Any other value
 						// means another effect has changed it, so this one retries.
-						bool flag3 = properties.jumpPower != -0.755f;
-						if (flag3)
+						if (properties.jumpPower != -0.755f)
 						{
 							result = EffectResult.Retry;
 							return result;
@@ -82,10 +78,9 @@ namespace TestEffectPack
 		// cannot be resolved.
 		public override bool OnStop(CCEffectInstance effectInstance, bool force)
 		{
-			LevelPlayerController levelPlayerController;
 			try
 			{
-				levelPlayerController = (PlayerManager.GetPlayer(PlayerId.PlayerTwo) as LevelPlayerController);
+				LevelPlayerController levelPlayerController = PlayerManager.GetPlayer(PlayerId.PlayerTwo) as LevelPlayerController;
 				levelPlayerController.motor.EnableJump();
 			}
 			catch (Exception)
@@ -98,16 +93,14 @@ namespace TestEffectPack
 		// Pauses while Player 2 is not ready or the level is a plane level.
 		public override bool ShouldRun()
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P2Ready();
 			bool result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P2Ready())
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = Base.isPlane();
-				if (flag2)
+				if (Base.isPlane())
 				{
 					result = false;
 				}
