@@ -27,16 +27,14 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = EffectResult.Retry;
             }
             else
             {
-                bool flag2 = Base.isPlane();
-                if (flag2)
+                if (Base.isPlane())
                 {
                     result = EffectResult.Retry;
                 }
@@ -45,21 +43,18 @@ namespace TestEffectPack
                     try
                     {
                         LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
-                        bool freezePosition = player.weaponManager.FreezePosition;
-                        if (freezePosition)
+                        if (player.weaponManager.FreezePosition)
                         {
                             result = EffectResult.Retry;
                             return result;
                         }
-                        Type type = player.motor.GetType();
-                        var DamageReceiver = type.GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic);
+                        var field = player.motor.GetType().GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic);
                         // prop refers to the motor's properties object. The queued assignment
                         // changes it in place, so the value is expected to be held by reference.
-                        LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)DamageReceiver.GetValue(player.motor);
+                        LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
                         // Only the default of exactly 1100 passes. An already shortened dash
                         // causes a retry instead of stacking.
-                        bool flag3 = prop.dashSpeed != 1100f;
-                        if (flag3)
+                        if (prop.dashSpeed != 1100f)
                         {
                             result = EffectResult.Retry;
                             return result;
@@ -93,9 +88,8 @@ namespace TestEffectPack
                 PatchA.ActionQueue.Enqueue(delegate
                 {
                     LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
-                    Type type = player.motor.GetType();
-                    FieldInfo field2 = type.GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic);
-                    LevelPlayerMotor.Properties properties = (LevelPlayerMotor.Properties)field2.GetValue(player.motor);
+                    FieldInfo field = player.motor.GetType().GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic);
+                    LevelPlayerMotor.Properties properties = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
                     // Restores the same 1100 default that OnStart checks for.
                     properties.dashSpeed = 1100f;
                 });
@@ -103,27 +97,23 @@ namespace TestEffectPack
             catch (Exception)
             {
                 Base.shortdash = false;
-                bool flag1 = true;
-                return flag1;
+                return true;
             }
 
             Base.shortdash = false;
-            bool flag = true;
-            return flag;
+            return true;
         }
 
         public override bool ShouldRun()
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             bool result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = false;
             }
             else
             {
-                bool flag2 = Base.isPlane();
-                if (flag2)
+                if (Base.isPlane())
                 {
                     result = false;
                 }

@@ -25,16 +25,14 @@ namespace TestEffectPack
 	{
 		public override EffectResult OnStart(CCEffectInstance effectInstance)
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P2Ready();
 			EffectResult result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P2Ready())
 			{
 				result = EffectResult.Retry;
 			}
 			else
 			{
-				bool flag2 = Base.isPlane();
-				if (flag2)
+				if (Base.isPlane())
 				{
 					result = EffectResult.Retry;
 				}
@@ -43,8 +41,7 @@ namespace TestEffectPack
 					try
 					{
 						LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerTwo) as LevelPlayerController;
-						bool freezePosition = player.weaponManager.FreezePosition;
-						if (freezePosition)
+						if (player.weaponManager.FreezePosition)
 						{
 							result = EffectResult.Retry;
 							return result;
@@ -53,8 +50,7 @@ namespace TestEffectPack
 						LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
 						// Retries unless the dash is at its 1100 default, so the effect never
 						// applies twice.
-						bool flag3 = prop.dashSpeed != 1100f;
-						if (flag3)
+						if (prop.dashSpeed != 1100f)
 						{
 							result = EffectResult.Retry;
 							return result;
@@ -93,27 +89,23 @@ namespace TestEffectPack
 			catch (Exception)
 			{
 				Base.shortdash2 = false;
-				bool flag1 = true;
-				return flag1;
+				return true;
 			}
 
 			Base.shortdash2 = false;
-			bool flag = true;
-			return flag;
+			return true;
 		}
 
 		public override bool ShouldRun()
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P2Ready();
 			bool result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P2Ready())
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = Base.isPlane();
-				if (flag2)
+				if (Base.isPlane())
 				{
 					result = false;
 				}
