@@ -19,9 +19,8 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = EffectResult.Retry;
             }
@@ -54,9 +53,8 @@ namespace TestEffectPack
 
         public override bool ShouldRun()
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             bool result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = false;
             }

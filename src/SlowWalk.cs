@@ -26,9 +26,8 @@ namespace TestEffectPack
     {
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = EffectResult.Retry;
             }
@@ -36,22 +35,19 @@ namespace TestEffectPack
             {
                 try
                 {
-                    bool flag2 = !Base.isPlane();
-                    if (flag2)
+                    if (!Base.isPlane())
                     {
                         LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
-                        bool freezePosition = player.weaponManager.FreezePosition;
-                        if (freezePosition)
+                        if (player.weaponManager.FreezePosition)
                         {
                             result = EffectResult.Retry;
                             return result;
                         }
-                        var DamageReceiver = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                        LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)DamageReceiver.GetValue(player.motor);
+                        var field = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                        LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
                         // The ground default must be exactly 490. Any other value means the speed
                         // is already changed, so the effect retries.
-                        bool flag3 = prop.moveSpeed != 490f;
-                        if (flag3)
+                        if (prop.moveSpeed != 490f)
                         {
                             result = EffectResult.Retry;
                             return result;
@@ -64,11 +60,10 @@ namespace TestEffectPack
                     }
                     else
                     {
-                        PlanePlayerController player2 = PlayerManager.GetPlayer<PlanePlayerController>(PlayerId.PlayerOne);
-                        PlanePlayerMotor.Properties prop = player2.motor.properties;
+                        PlanePlayerController player = PlayerManager.GetPlayer<PlanePlayerController>(PlayerId.PlayerOne);
+                        PlanePlayerMotor.Properties prop = player.motor.properties;
                         // The plane default must be exactly 520 before slowing.
-                        bool flag4 = prop.speed != 520f;
-                        if (flag4)
+                        if (prop.speed != 520f)
                         {
                             result = EffectResult.Retry;
                             return result;
@@ -101,18 +96,16 @@ namespace TestEffectPack
             {
                 PatchA.ActionQueue.Enqueue(delegate
                 {
-                    bool flag2 = !Base.isPlane();
-                    if (flag2)
+                    if (!Base.isPlane())
                     {
                         LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerOne) as LevelPlayerController;
-                        Type type2 = player.motor.GetType();
-                        LevelPlayerMotor.Properties prop2 = (LevelPlayerMotor.Properties)type2.GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.motor);
-                        prop2.moveSpeed = 490f;
+                        LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.motor);
+                        prop.moveSpeed = 490f;
                     }
                     else
                     {
-                        PlanePlayerController player2 = PlayerManager.GetPlayer<PlanePlayerController>(PlayerId.PlayerOne);
-                        PlanePlayerMotor.Properties prop = player2.motor.properties;
+                        PlanePlayerController player = PlayerManager.GetPlayer<PlanePlayerController>(PlayerId.PlayerOne);
+                        PlanePlayerMotor.Properties prop = player.motor.properties;
                         prop.speed = 520f;
                         prop.shrunkSpeed = 720f;
                     }
@@ -121,20 +114,17 @@ namespace TestEffectPack
             catch (Exception)
             {
                 Base.slowwalk = false;
-                bool flag1 = true;
-                return flag1;
+                return true;
             }
 
             Base.slowwalk = false;
-            bool flag = true;
-            return flag;
+            return true;
         }
 
         public override bool ShouldRun()
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
             bool result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
             {
                 result = false;
             }

@@ -25,9 +25,8 @@ namespace TestEffectPack
 	{
 		public override EffectResult OnStart(CCEffectInstance effectInstance)
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P2Ready();
 			EffectResult result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P2Ready())
 			{
 				result = EffectResult.Retry;
 			}
@@ -35,12 +34,10 @@ namespace TestEffectPack
 			{
 				try
 				{
-					bool flag2 = !Base.isPlane();
-					if (flag2)
+					if (!Base.isPlane())
 					{
 						LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerTwo) as LevelPlayerController;
-						bool freezePosition = player.weaponManager.FreezePosition;
-						if (freezePosition)
+						if (player.weaponManager.FreezePosition)
 						{
 							result = EffectResult.Retry;
 							return result;
@@ -48,8 +45,7 @@ namespace TestEffectPack
 						var field = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 						LevelPlayerMotor.Properties prop = (LevelPlayerMotor.Properties)field.GetValue(player.motor);
 						// Only the 490 ground default passes, so slowdowns never stack.
-						bool flag3 = prop.moveSpeed != 490f;
-						if (flag3)
+						if (prop.moveSpeed != 490f)
 						{
 							result = EffectResult.Retry;
 							return result;
@@ -64,8 +60,7 @@ namespace TestEffectPack
 						PlanePlayerController player2 = PlayerManager.GetPlayer<PlanePlayerController>(PlayerId.PlayerTwo);
 						PlanePlayerMotor.Properties prop = player2.motor.properties;
 						// Only the 520 plane default passes before slowing.
-						bool flag4 = prop.speed != 520f;
-						if (flag4)
+						if (prop.speed != 520f)
 						{
 							result = EffectResult.Retry;
 							return result;
@@ -94,8 +89,7 @@ namespace TestEffectPack
 		{
 			try
 			{
-				bool flag = !Base.isPlane();
-				if (flag)
+				if (!Base.isPlane())
 				{
 					LevelPlayerController player = PlayerManager.GetPlayer(PlayerId.PlayerTwo) as LevelPlayerController;
 					var field = player.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
@@ -120,15 +114,13 @@ namespace TestEffectPack
 			{
 			}
 			Base.slowwalk2 = false;
-			bool flag2 = true;
-			return flag2;
+			return true;
 		}
 
 		public override bool ShouldRun()
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P2Ready();
 			bool result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P2Ready())
 			{
 				result = false;
 			}

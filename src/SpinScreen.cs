@@ -22,9 +22,8 @@ namespace TestEffectPack
         // levels, so it works only on boss levels.
         public override EffectResult OnStart(CCEffectInstance effectInstance)
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready() || Base.isRunAndGun();
             EffectResult result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready() || Base.isRunAndGun())
             {
                 result = EffectResult.Retry;
             }
@@ -32,8 +31,7 @@ namespace TestEffectPack
             {
                 // A nonzero rotation means the screen is still turned, so a new spin retries until
                 // rot is back at 0.
-                bool flag2 = Base.rot != 0f;
-                if (flag2)
+                if (Base.rot != 0f)
                 {
                     result = EffectResult.Retry;
                 }
@@ -57,9 +55,8 @@ namespace TestEffectPack
 
         public override bool ShouldRun()
         {
-            bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready() || Base.isRunAndGun();
             bool result;
-            if (flag)
+            if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready() || Base.isRunAndGun())
             {
                 result = false;
             }
