@@ -24,30 +24,26 @@ namespace TestEffectPack
 	{
 		public override EffectResult OnTriggerEffect(CCEffectInstance effectInstance)
 		{
-			bool flag = !Base.isReady() || !Base.inLevel() || !Base.P1Ready();
 			EffectResult result;
-			if (flag)
+			if (!Base.isReady() || !Base.inLevel() || !Base.P1Ready())
 			{
 				result = EffectResult.Retry;
 			}
 			else
 			{
-				bool ultra = Base.ultra;
-				if (ultra)
+				if (Base.ultra)
 				{
 					result = EffectResult.Retry;
 				}
 				else
 				{
-					bool flag2 = Base.isMausoleum();
-					if (flag2)
+					if (Base.isMausoleum())
 					{
 						result = EffectResult.Retry;
 					}
 					else
 					{
-						bool flag3 = Base.isPlane();
-						if (flag3)
+						if (Base.isPlane())
 						{
 							result = EffectResult.Retry;
 						}
@@ -63,7 +59,7 @@ namespace TestEffectPack
 								{
 									// The pool holds six weapons. Each loop ends only because at
 									// least two entries differ from the current weapon.
-									Weapon[] array = new Weapon[]
+									Weapon[] weapons = new Weapon[]
 									{
 								Weapon.level_weapon_peashot,
 								Weapon.level_weapon_crackshot,
@@ -75,15 +71,15 @@ namespace TestEffectPack
 									// A new Random each time the action runs. Both players draw
 									// from the same instance.
 									Random random = new Random();
-									int num = random.Next(0, array.Length);
-									Weapon weapon = array[num];
+									int index = random.Next(0, weapons.Length);
+									Weapon weapon = weapons[index];
 									// currentWeapon is a private field read by reflection. The
 									// redraw loop keeps the pick from matching it.
-									Weapon weapon2 = (Weapon)levelPlayerController.weaponManager.GetType().GetField("currentWeapon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(levelPlayerController.weaponManager);
-									while (weapon == weapon2)
+									Weapon currentWeapon = (Weapon)levelPlayerController.weaponManager.GetType().GetField("currentWeapon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(levelPlayerController.weaponManager);
+									while (weapon == currentWeapon)
 									{
-										num = random.Next(0, array.Length);
-										weapon = array[num];
+										index = random.Next(0, weapons.Length);
+										weapon = weapons[index];
 									}
 									MethodInfo method = levelPlayerController.weaponManager.GetType().GetMethod("SwitchWeapon", BindingFlags.Instance | BindingFlags.NonPublic);
 									method.Invoke(levelPlayerController.weaponManager, new object[]
@@ -92,16 +88,15 @@ namespace TestEffectPack
 									});
 									// Unity's bool conversion is false for a null or destroyed
 									// controller, so Player 2 is skipped when absent.
-									bool flag4 = levelPlayerController2;
-									if (flag4)
+									if (levelPlayerController2)
 									{
-										num = random.Next(0, array.Length);
-										weapon = array[num];
-										weapon2 = (Weapon)levelPlayerController2.weaponManager.GetType().GetField("currentWeapon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(levelPlayerController2.weaponManager);
-										while (weapon == weapon2)
+										index = random.Next(0, weapons.Length);
+										weapon = weapons[index];
+										currentWeapon = (Weapon)levelPlayerController2.weaponManager.GetType().GetField("currentWeapon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(levelPlayerController2.weaponManager);
+										while (weapon == currentWeapon)
 										{
-											num = random.Next(0, array.Length);
-											weapon = array[num];
+											index = random.Next(0, weapons.Length);
+											weapon = weapons[index];
 										}
 										method = levelPlayerController2.weaponManager.GetType().GetMethod("SwitchWeapon", BindingFlags.Instance | BindingFlags.NonPublic);
 										method.Invoke(levelPlayerController2.weaponManager, new object[]
