@@ -190,21 +190,21 @@ namespace TestEffectPack
 
             try
             {
-                var player1LC = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
-                if (player1LC.weaponManager.FreezePosition || Base.highjump2 || Base.lowjump2)
+                var player2LC = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
+                if (player2LC.weaponManager.FreezePosition || Base.highjump2 || Base.lowjump2)
                 {
                     return EffectResult.Retry;
                 }
 
-                var levelPlayerPropertiesField = player1LC.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player1LC.motor);
+                var levelPlayerPropertiesField = player2LC.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player2LC.motor);
 
                 levelPlayerProperties.jumpPower -= 0.5f;
 
 
-                var levelPlayerJumpField = player1LC.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player1LC.motor);
-                levelPlayerJumpField.SetValue(player1LC.motor, levelPlayerJump - 0.5f);
+                var levelPlayerJumpField = player2LC.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player2LC.motor);
+                levelPlayerJumpField.SetValue(player2LC.motor, levelPlayerJump - 0.5f);
             }
             catch (Exception)
             {
@@ -220,16 +220,16 @@ namespace TestEffectPack
         {
             try
             {
-                var player1LC = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
+                var player2LC = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
 
-                var levelPlayerPropertiesField = player1LC.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player1LC.motor);
+                var levelPlayerPropertiesField = player2LC.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player2LC.motor);
 
                 levelPlayerProperties.jumpPower += 0.5f;
 
-                var levelPlayerJumpField = player1LC.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player1LC.motor);
-                levelPlayerJumpField.SetValue(player1LC.motor, levelPlayerJump + 0.5f);
+                var levelPlayerJumpField = player2LC.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player2LC.motor);
+                levelPlayerJumpField.SetValue(player2LC.motor, levelPlayerJump + 0.5f);
             }
             catch (Exception)
             {
@@ -601,8 +601,6 @@ namespace TestEffectPack
 
                 PatchA.ActionQueue.Enqueue(() =>
                 {
-
-                    var currentHP = PlayerManager.GetPlayer(PlayerId.PLAYER_1).stats.Health;
                     // Health is zeroed first, then TakeDamage is invoked with an empty argument
                     // array. There must be exactly one non-public instance TakeDamage, taking no
                     // parameters. Otherwise GetMethod throws AmbiguousMatchException or Invoke
@@ -654,8 +652,6 @@ namespace TestEffectPack
 
                 PatchA.ActionQueue.Enqueue(() =>
                 {
-
-                    var currentHP = PlayerManager.GetPlayer(PlayerId.PLAYER_2).stats.Health;
                     PlayerManager.GetPlayer(PlayerId.PLAYER_2).stats.SetHealth(0);
                     System.Reflection.MethodInfo meth = PlayerManager.GetPlayer(PlayerId.PLAYER_2).
                     stats.GetType().GetMethod("TakeDamage", (System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.FlattenHierarchy));
@@ -801,15 +797,15 @@ namespace TestEffectPack
             try
             {
 
-                var player1 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
-                if (player1.weaponManager.FreezePosition)
+                var player2 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
+                if (player2.weaponManager.FreezePosition)
                 {
                     return EffectResult.Retry;
                 }
 
 
-                var levelPlayerPropertiesField = player1.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                var prop = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player1.motor);
+                var levelPlayerPropertiesField = player2.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var prop = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player2.motor);
 
                 if (prop.dashSpeed != 1100)
                 {
@@ -836,10 +832,10 @@ namespace TestEffectPack
             {
                 PatchA.ActionQueue.Enqueue(() =>
                 {
-                    var player1 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
+                    var player2 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
 
-                    var levelPlayerPropertiesField = player1.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    var prop = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player1.motor);
+                    var levelPlayerPropertiesField = player2.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    var prop = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player2.motor);
 
                     prop.dashSpeed = 1100;
                 });
@@ -1005,22 +1001,22 @@ namespace TestEffectPack
 
             try
             {
-                var player1 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
-                if (player1.weaponManager.FreezePosition || Base.highjump2 || Base.lowjump2)
+                var player2 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
+                if (player2.weaponManager.FreezePosition || Base.highjump2 || Base.lowjump2)
                 {
                     return EffectResult.Retry;
                 }
 
                 PatchA.ActionQueue.Enqueue(() =>
                 {
-                    var levelPlayerPropertiesField = player1.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player1.motor);
+                    var levelPlayerPropertiesField = player2.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player2.motor);
 
                     levelPlayerProperties.jumpPower += 0.3f;
 
-                    var levelPlayerJumpField = player1.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player1.motor);
-                    levelPlayerJumpField.SetValue(player1.motor, levelPlayerJump + 0.3f);
+                    var levelPlayerJumpField = player2.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player2.motor);
+                    levelPlayerJumpField.SetValue(player2.motor, levelPlayerJump + 0.3f);
                 });
             }
             catch (Exception)
@@ -1037,16 +1033,16 @@ namespace TestEffectPack
             {
                 PatchA.ActionQueue.Enqueue(() =>
                 {
-                    var player1 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
+                    var player2 = PlayerManager.GetPlayer(PlayerId.PLAYER_2) as LevelPlayerController;
 
-                    var levelPlayerPropertiesField = player1.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player1.motor);
+                    var levelPlayerPropertiesField = player2.motor.GetType().GetField("properties", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    var levelPlayerProperties = (LevelPlayerMotor.Properties)levelPlayerPropertiesField.GetValue(player2.motor);
 
                     levelPlayerProperties.jumpPower -= 0.3f;
 
-                    var levelPlayerJumpField = player1.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player1.motor);
-                    levelPlayerJumpField.SetValue(player1.motor, levelPlayerJump - 0.3f);
+                    var levelPlayerJumpField = player2.motor.GetType().GetField("jumpPower", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    var levelPlayerJump = (float)levelPlayerJumpField.GetValue(player2.motor);
+                    levelPlayerJumpField.SetValue(player2.motor, levelPlayerJump - 0.3f);
                 });
             }
             catch (Exception)
