@@ -39,7 +39,7 @@ namespace Tests
             Host.Frames(2);
         }
 
-        // ---- 1. Movement values ----
+        // ---- Movement values ----
 
         [Theory]
         [InlineData("HighJump", 1, "jumpPower", -1.255f, -0.755f)]
@@ -137,7 +137,7 @@ namespace Tests
             Refused(key);
         }
 
-        // ---- 2. Jumping off ----
+        // ---- Jumping off ----
 
         [Theory]
         [InlineData("NoJump", 1)]
@@ -152,7 +152,7 @@ namespace Tests
             Assert.True(P(player).motor.JumpEnabled);
         }
 
-        // ---- 3. Flags applied every frame ----
+        // ---- Flags applied every frame ----
 
         /// <summary>How far the player moves right in one frame with the stick held right.</summary>
         static float StepRight(int n)
@@ -268,7 +268,7 @@ namespace Tests
             Base.rot = 0f;
         }
 
-        // ---- 4. Global settings ----
+        // ---- Global settings ----
 
         [Theory]
         [InlineData(false)]
@@ -309,7 +309,7 @@ namespace Tests
             Assert.Equal(BlurGamma.Filter.NoFilter, PlayerData.Data.filter);
         }
 
-        // ---- 5. Kill a player ----
+        // ---- Kill a player ----
 
         [Theory]
         [InlineData("KillPlayer", 1)]
@@ -335,7 +335,7 @@ namespace Tests
             Refused(key);
         }
 
-        // ---- 6. Heal the boss ----
+        // ---- Heal the boss ----
 
         [Fact]
         public void HealBossRaisesBossHealth()
@@ -358,7 +358,7 @@ namespace Tests
             Assert.Equal(health, Level.Current.bossHealth);
         }
 
-        // ---- 7. Random weapon ----
+        // ---- Random weapon ----
 
         [Theory]
         [InlineData(1)]
